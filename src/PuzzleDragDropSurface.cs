@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Drop target marker; it has no behaviour of its own.
+/// </summary>
+public class PuzzleDragDropSurface : MonoBehaviour {
+
+}

@@ -1,0 +1,38 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Refreshes each listed stage, then moves it under this object at unit scale and the origin.
+/// </summary>
+public class UpdateUIManager : MonoBehaviour {
+	public List<GameObject> stagesToUpdate=new List<GameObject>();
+
+	public void UpdateStages()
+	{
+		Debug.Log ("UpdateStages");
+
+			for (int i = 0; i < stagesToUpdate.Count; i++) {
+				GameObject stageToUpdate = stagesToUpdate [i];
+				// Each call adds another UpdateUI component. GetComponent then returns the first
+				// one on the object.
+				stageToUpdate.AddComponent<UpdateUI>();
+				UpdateUI updateUI = stageToUpdate.GetComponent<UpdateUI> ();
+				updateUI.UpdateDotUI ();
+				updateUI.UpdateGrid ();
+			stageToUpdate.transform.parent=this.transform;
+			stageToUpdate.transform.localScale=Vector3.one;
+			stageToUpdate.transform.localPosition=Vector3.zero;
+			// Removes "(Clone)" so the stage name matches its source.
+			stageToUpdate.name=stageToUpdate.name.Replace("(Clone)",string.Empty);
+			}
+	
+	}
+
+
+
+
+
+
+
+
+}
