@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Panel shown when a puzzle list is empty; the label text depends on which list (made or received)

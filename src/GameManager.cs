@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
-using Soomla.Store;
 using UnityStandardAssets.ImageEffects;
 
 /// <summary>

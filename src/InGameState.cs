@@ -439,7 +439,7 @@ public class InGameState : BasicGameState {
 				_ingameView.PanelBottom.SetActive(false);
                 // The stage label is one-based: currentStage 0 shows "Riddle 1".
                 _ingameView.LblStage.text = "Riddle " + (_gManager.currentStage + 1).ToString();
-				StartCoroutine(LoadRiddle());
+				StartCoroutine(LoadRiddleIntro());
 			break;
 
             case GameMode.QUOTES:

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Grows a LineRenderer point from this object's position toward targetDotTransform, or shrinks it

@@ -1,5 +1,5 @@
 using System;
-using Com.QuanoVan.Util.Events;
+using Com.EpixCode.Util.Events;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
@@ -1094,11 +1094,11 @@ public class StageSelectState : BasicGameState
         _stageSelectView.onClickBack += OnClickBack;
     }
 
-    private void UpdateMyPuzzleTable(Com.QuanoVan.Util.Events.GalviliaEvents.EventObject eventObject)
+    private void UpdateMyPuzzleTable(Com.EpixCode.Util.Events.EpixEvents.EventObject eventObject)
     {
     }
 
-    private void UpdateRandomStages(Com.QuanoVan.Util.Events.GalviliaEvents.EventObject eventObject)
+    private void UpdateRandomStages(Com.EpixCode.Util.Events.EpixEvents.EventObject eventObject)
     {
         StartCoroutine(ResetRandomStages());
     }

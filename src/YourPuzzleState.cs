@@ -1,9 +1,9 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Com.QuanoVan.Util.Events;
+using Com.EpixCode.Util.Events;
 using Puzzled;
-using EventObject = Com.QuanoVan.Util.Events.EpixEvents.EventObject;
+using EventObject = Com.EpixCode.Util.Events.EpixEvents.EventObject;
 
 public class YourPuzzleState : BasicGameState
 {

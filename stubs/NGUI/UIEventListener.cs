@@ -1,0 +1,29 @@
+// Stand-in for NGUI (UIEventListener): a component that turns the input messages UICamera.Notify sends to its object
+// into delegate calls. Not the real library; only the delegates the game uses.
+using UnityEngine;
+
+public class UIEventListener : MonoBehaviour
+{
+	public delegate void VoidDelegate(GameObject go);
+	public delegate void BoolDelegate(GameObject go, bool state);
+	public delegate void VectorDelegate(GameObject go, Vector2 delta);
+
+	public VoidDelegate onClick;
+	public BoolDelegate onPress;
+	public VoidDelegate onDragStart;
+	public VectorDelegate onDrag;
+	public VoidDelegate onDragEnd;
+
+	public static UIEventListener Get(GameObject go)
+	{
+		UIEventListener listener = go.GetComponent<UIEventListener>();
+		if (listener == null) listener = go.AddComponent<UIEventListener>();
+		return listener;
+	}
+
+	void OnClick() { if (onClick != null) onClick(gameObject); }
+	void OnPress(bool isPressed) { if (onPress != null) onPress(gameObject, isPressed); }
+	void OnDragStart() { if (onDragStart != null) onDragStart(gameObject); }
+	void OnDrag(Vector2 delta) { if (onDrag != null) onDrag(gameObject, delta); }
+	void OnDragEnd() { if (onDragEnd != null) onDragEnd(gameObject); }
+}
