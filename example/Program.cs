@@ -42,13 +42,13 @@ public static class Program {
 		}
 		switch (words[0]) {
 		case "click":
-			UICamera.Notify(Find(words[1]), "OnClick", null);
+			UICamera.Notify(Touched(words[1]), "OnClick", null);
 			break;
 		case "swipe":
-			Swipe(Find(words[1]), words[2]);
+			Swipe(Touched(words[1]), words[2]);
 			break;
 		case "drag":
-			Drag(Find(words[1]), Number(words[2]), Number(words[3]));
+			Drag(Touched(words[1]), Number(words[2]), Number(words[3]));
 			break;
 		case "type":
 			Find(words[1]).GetComponentInChildren<UILabel>().text = string.Join(" ", words.Skip(2));
@@ -92,9 +92,41 @@ public static class Program {
 	}
 
 	private static void Drag(GameObject item, float dx, float dy) {
+		Vector3 scale = item.transform.parent != null ? item.transform.parent.lossyScale : Vector3.one;
+		Vector3 end = item.transform.position + new Vector3(dx * scale.x, dy * scale.y, 0f);
 		UICamera.Notify(item, "OnDragStart", null);
-		UICamera.Notify(item, "OnDrag", new Vector2(dx, dy));
+		// A finger moves in small steps, and the game looks at where the item is on each of them.
+		int steps = Mathf.Max(1, Mathf.CeilToInt(new Vector2(dx, dy).magnitude / 10f));
+		for (int i = 0; i < steps; i++) {
+			UICamera.Notify(item, "OnDrag", new Vector2(dx / steps, dy / steps));
+		}
+		UICamera.hoveredObject = null;
+		foreach (GameObject root in Engine.SceneRoots) {
+			FindUnder(root.transform, end, item.transform);
+		}
 		UICamera.Notify(item, "OnDragEnd", null);
+	}
+
+	/// <summary>
+	/// As a raycast would: the last active object in the hierarchy whose enabled box collider
+	/// holds the point (the dragged item aside) is the one the drag ends over.
+	/// </summary>
+	private static void FindUnder(Transform t, Vector3 point, Transform item) {
+		if (!t.gameObject.activeInHierarchy || t == item) {
+			return;
+		}
+		BoxCollider box = t.GetComponent<BoxCollider>();
+		if (box != null && box.enabled) {
+			Vector3 scale = t.lossyScale;
+			Vector3 centre = t.position + new Vector3(box.center.x * scale.x, box.center.y * scale.y, 0f);
+			if (Mathf.Abs(point.x - centre.x) <= Mathf.Abs(box.size.x * scale.x) / 2f
+				&& Mathf.Abs(point.y - centre.y) <= Mathf.Abs(box.size.y * scale.y) / 2f) {
+				UICamera.hoveredObject = t.gameObject;
+			}
+		}
+		foreach (Transform child in t) {
+			FindUnder(child, point, item);
+		}
 	}
 
 	public static GameObject Find(string path) {
@@ -108,6 +140,18 @@ public static class Program {
 			}
 		}
 		throw new ArgumentException("no object at " + path);
+	}
+
+	/// <summary>
+	/// The object a touch reaches: as a raycast would, it misses an object whose collider is off.
+	/// </summary>
+	private static GameObject Touched(string path) {
+		GameObject go = Find(path);
+		Collider collider = go.GetComponent<Collider>();
+		if (collider != null && !collider.enabled) {
+			throw new ArgumentException(path + " takes no touch now");
+		}
+		return go;
 	}
 
 	private static void Show(Transform t, int depth) {

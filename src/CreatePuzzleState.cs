@@ -32,6 +32,8 @@ public class CreatePuzzleState : BasicGameState {
 		view = CreatePuzzleView.Create();
 		_myView = view as CreatePuzzleView;
 		AddGUIListeners();
+		// Moves counted on an earlier board would keep this one from ever counting as solved.
+		GameManager.instance.ClearUsedBlocks();
 
 		this.AddGlobalEventListener("EVENT_ITEM_PLACED", ItemPlacedHandler);
 		this.AddGlobalEventListener("EVENT_ITEM_SCROLL_COUNT", ItemScrollCountHandler);
@@ -41,12 +43,6 @@ public class CreatePuzzleState : BasicGameState {
 		StartCoroutine(InitGrid());
 
 		base.OnStart();
-	}
-
-	public override void OnUpdate() {
-		if (Input.GetKeyDown(KeyCode.Escape)) {
-			OnClickBack(null);
-		}
 	}
 
 	public override void OnEnd() {

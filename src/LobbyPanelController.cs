@@ -146,7 +146,7 @@ public class LobbyPanelController : MonoBehaviour {
 		// network error and OK.
 		if (SavedDataManager.MorePuzzleSaved () < CsvManager.instance.MorePuzzleCount ()) {
 			lblStatus.text = "Fetching more puzzle...";
-			StartCoroutine (GetMorePuzzle ());
+			StartCoroutine ("GetMorePuzzle");
 		} else {
 			lblStatus.text = "Unable to connect to network. Please try again.";
 			btnCancel.SetActive (false);
@@ -174,7 +174,7 @@ public class LobbyPanelController : MonoBehaviour {
 
 	void LeaveRoom () {
 		StopTimeout ();
-		StopCoroutine (GetMorePuzzle());
+		StopCoroutine ("GetMorePuzzle");
 		if (MultiplayerController.Instance.IsAuthenticated ()) {
 			MultiplayerController.Instance.LeaveGame ();
 		}
@@ -216,7 +216,7 @@ public class LobbyPanelController : MonoBehaviour {
 	void RoomConnectedHandler (EventObject eventObject) {
 		// Room connected, so the fallback timeout must not fire.
 		StopTimeout ();
-		StopCoroutine (GetMorePuzzle ());
+		StopCoroutine ("GetMorePuzzle");
 		List<string> puzzleList = SavedDataManager.GetRandomPuzzle (10);
 		for (int i = 0; i < puzzleList.Count + 2; i ++) {
 				if (i == 0) {

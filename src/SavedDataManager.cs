@@ -70,6 +70,10 @@ public class SavedDataManager : MonoBehaviour {
 		return data.getBoolData(TUTORIAL_KEY);
 	}
 
+	public void SaveTutorialStatus(bool done) {
+		SaveBool(TUTORIAL_KEY, done);
+	}
+
 	/// <summary>
 	/// Sound is on until the player turns it off.
 	/// </summary>

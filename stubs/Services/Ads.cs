@@ -8,15 +8,18 @@ namespace Services
 	public static class Ads
 	{
 		public static string TestAnswer;
+		// How many shows were asked for, so that a test can tell an ad was requested.
+		public static int Shown;
 
 		static Ads()
 		{
-			Engine.OnReset += () => TestAnswer = null;
+			Engine.OnReset += () => { TestAnswer = null; Shown = 0; };
 		}
 
 		// The answer comes back through onResult at once.
 		public static void Show(Action<string> onResult)
 		{
+			Shown++;
 			string answer = TestAnswer ?? "Failed";
 			if (onResult == null) return;
 			try

@@ -32,10 +32,22 @@ namespace Services
 			};
 		}
 
+		// Answers on the next frame, as a sign-in is never answered at once.
 		public static void SignIn(Action<bool> onDone)
 		{
-			IsAuthenticated = true;
-			if (onDone != null) Call(() => onDone(true));
+			new GameObject("SignIn").AddComponent<SignInAnswer>().onDone = onDone;
+		}
+
+		class SignInAnswer : MonoBehaviour
+		{
+			public Action<bool> onDone;
+
+			void Update()
+			{
+				IsAuthenticated = true;
+				if (onDone != null) Call(() => onDone(true));
+				Destroy(gameObject);
+			}
 		}
 
 		// Opens a room and waits for an opponent; a room already open is given up without a call.

@@ -142,12 +142,8 @@ namespace UnityEngine
 				c.parent = null;
 		}
 
-		// Walks the children by index, as Unity's enumerator does.
-		public IEnumerator GetEnumerator()
-		{
-			for (int i = 0; i < children.Count; i++)
-				yield return children[i];
-		}
+		// Walks the children there were when the walk began (a child that leaves the parent meanwhile is still visited).
+		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 		#endregion
 	}
 }
