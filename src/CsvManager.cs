@@ -14,7 +14,7 @@ public class CsvManager : MonoBehaviour {
 	public static CsvManager instance;
 
 	/// <summary>
-	/// How many texts of the current stage were read; back to 0 when another stage is read.
+	/// How many texts of the current stage were read; back to 0 when a stage loads.
 	/// </summary>
 	public int keyIndex;
 
@@ -24,7 +24,7 @@ public class CsvManager : MonoBehaviour {
 	private Dictionary<string, string> _riddles = new Dictionary<string, string>();
 	private Dictionary<string, string> _answers = new Dictionary<string, string>();
 	private List<string> _morePuzzles;
-	private string _textStage;
+	private GameObject _textStage;
 
 	void Awake() {
 		instance = this;
@@ -63,12 +63,12 @@ public class CsvManager : MonoBehaviour {
 	/// The text number keyIndex of the stage being played.
 	/// </summary>
 	public string GetCSVText() {
-		string stage = CurrentStage();
-		if (stage != _textStage) {
-			_textStage = stage;
+		// A stage loaded anew, another one or the same one again, is read from its first text.
+		if (GameManager.instance.loadedStage != _textStage) {
+			_textStage = GameManager.instance.loadedStage;
 			keyIndex = 0;
 		}
-		return _texts[stage][keyIndex];
+		return _texts[CurrentStage()][keyIndex];
 	}
 
 	public string GetRiddles() {

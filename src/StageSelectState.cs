@@ -84,6 +84,13 @@ public class StageSelectState : BasicGameState
             }
         }
     }
+    void OnDisable()
+    {
+        // Pushing a state deactivates this one and stops its animation coroutines, which would
+        // otherwise leave isAnimating set and the stage list ignoring clicks on return.
+        isAnimating = false;
+    }
+
     void closethis (string status){
 
     }

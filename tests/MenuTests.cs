@@ -177,14 +177,20 @@ public class MenuTests {
 		gm.SetGameMode(0);
 		gm.currentStageMode = 0;
 		gm.currentStage = 0;
+		gm.LoadStage(1);
 		Assert.Equal("Uncover who stole the Ashworth diamond", csv.GetCSVText());
 		csv.keyIndex++;
 		Assert.StartsWith("London, 1888.", csv.GetCSVText());
 		csv.keyIndex++;
 
+		// Another stage, or the same one loaded again, is read from its first text.
 		gm.currentStage = 1;
+		gm.LoadStage(2);
 		Assert.Equal("Uncover who poisoned the colonel's tea", csv.GetCSVText());
 		Assert.Equal(0, csv.keyIndex);
+		csv.keyIndex++;
+		gm.LoadStage(2);
+		Assert.Equal("Uncover who poisoned the colonel's tea", csv.GetCSVText());
 
 		gm.SetGameMode(1);
 		Assert.Equal("What has keys but cannot open a single lock?", csv.GetRiddles());
