@@ -42,13 +42,13 @@ public static class Program {
 		}
 		switch (words[0]) {
 		case "click":
-			UICamera.Notify(Touched(words[1]), "OnClick", null);
+			UICamera.Notify(Touched(PathOf(words, 0)), "OnClick", null);
 			break;
 		case "swipe":
-			Swipe(Touched(words[1]), words[2]);
+			Swipe(Touched(PathOf(words, 1)), words[words.Length - 1]);
 			break;
 		case "drag":
-			Drag(Touched(words[1]), Number(words[2]), Number(words[3]));
+			Drag(Touched(PathOf(words, 2)), Number(words[words.Length - 2]), Number(words[words.Length - 1]));
 			break;
 		case "type":
 			Find(words[1]).GetComponentInChildren<UILabel>().text = string.Join(" ", words.Skip(2));
@@ -69,7 +69,7 @@ public static class Program {
 			break;
 		case "show":
 			if (words.Length > 1) {
-				Show(Find(words[1]).transform, 0);
+				Show(Find(PathOf(words, 0)).transform, 0);
 			} else {
 				foreach (GameObject root in Engine.SceneRoots.ToList()) {
 					Show(root.transform, 0);
@@ -80,6 +80,14 @@ public static class Program {
 			throw new ArgumentException("unknown command " + words[0]);
 		}
 		Engine.Step(FRAME);
+	}
+
+	/// <summary>
+	/// The path of a command: the words after its name, less the last ones it takes (a name may
+	/// hold spaces, as "Chat Area" does).
+	/// </summary>
+	private static string PathOf(string[] words, int trailing) {
+		return string.Join(" ", words.Skip(1).Take(words.Length - 1 - trailing));
 	}
 
 	private static void Swipe(GameObject block, string direction) {

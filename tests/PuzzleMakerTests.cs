@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -46,13 +47,7 @@ public class PuzzleMakerTests {
 
 	/// <summary>Drags an item by (dx, dy) as a finger does: many small moves.</summary>
 	static void DragBy(string path, Vector2 delta) {
-		GameObject item = Harness.Find(path);
-		UICamera.Notify(item, "OnDragStart", null);
-		int steps = Mathf.CeilToInt(delta.magnitude / 10f);
-		for (int i = 0; i < steps; i++) {
-			UICamera.Notify(item, "OnDrag", delta / steps);
-		}
-		UICamera.Notify(item, "OnDragEnd", null);
+		Harness.Run(FormattableString.Invariant($"drag {path} {delta.x} {delta.y}"));
 		Harness.Wait(0.5f);
 	}
 
@@ -204,6 +199,12 @@ public class PuzzleMakerTests {
 		Assert.Equal(1, GameManager.instance.usedDotCount);
 		Click(PREVIEW + "BottomAnchor/BtnReset");
 		Assert.Equal(0, GameManager.instance.usedDotCount);
+		// Every fifth reset asks for an ad.
+		for (int reset = 2; reset <= 5; reset++) {
+			Assert.Equal(0, Services.Ads.Shown);
+			Click(PREVIEW + "BottomAnchor/BtnReset");
+		}
+		Assert.Equal(1, Services.Ads.Shown);
 
 		SwipeBlock(PREVIEW + "CenterAnchor/Stage/Board/", "right");
 		SwipeBlock(PREVIEW + "CenterAnchor/Stage/Board/", "right", "1,1");
