@@ -72,6 +72,8 @@ public class TradeTests {
 		MenuTests.StartMenu();
 		Harness.Run("click " + MenuTests.CHAPTER + "3");
 		Harness.Wait(1f);
+		Assert.Equal("Signing in...", Harness.Text(LOBBY + "LblStatus"));
+		Harness.Wait(1f);
 		Assert.Equal("Fetching more puzzle...", Harness.Text(LOBBY + "LblStatus"));
 		Assert.True(MultiplayerController.Instance.IsAuthenticated());
 		Harness.Wait(40f);
@@ -119,7 +121,7 @@ public class TradeTests {
 		SavedDataManager.SavePuzzle(CsvManager.instance.GetMorePuzzle(9, 1)[0], 5);
 		List<string> theirs = CsvManager.instance.GetMorePuzzle(2, 2);
 		Harness.Run("click " + MenuTests.CHAPTER + "3");
-		Harness.Wait(1f);
+		Harness.Wait(2f);
 		Peer peer = Multiplayer.ConnectOpponent();
 		Harness.Wait(0.1f);
 		Assert.Equal(new[] { "A", "B" + SavedDataManager.GetRandomPuzzle(1)[0], "C" },
@@ -199,7 +201,7 @@ public class TradeTests {
 	public void APartnerLeavingClosesTheLobbyOnceWithNothingSaved() {
 		MenuTests.StartMenu();
 		Harness.Run("click " + MenuTests.CHAPTER + "3");
-		Harness.Wait(1f);
+		Harness.Wait(2f);
 		Peer peer = Multiplayer.ConnectOpponent();
 		Message(peer, 'B', CsvManager.instance.GetMorePuzzle(0, 1)[0]);
 		Message(peer, 'C');

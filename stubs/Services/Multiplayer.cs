@@ -32,7 +32,7 @@ namespace Services
 			};
 		}
 
-		// Answers on the next frame, as a sign-in is never answered at once.
+		// Answers a second later, as a sign-in over the network would.
 		public static void SignIn(Action<bool> onDone)
 		{
 			new GameObject("SignIn").AddComponent<SignInAnswer>().onDone = onDone;
@@ -42,7 +42,12 @@ namespace Services
 		{
 			public Action<bool> onDone;
 
-			void Update()
+			void Start()
+			{
+				Invoke("Answer", 1f);
+			}
+
+			void Answer()
 			{
 				IsAuthenticated = true;
 				if (onDone != null) Call(() => onDone(true));
