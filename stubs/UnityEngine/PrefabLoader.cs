@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): reads the prefab text form of Resources/*.prefab (see DESIGN.md §3) into
+// Stand-in for the Unity engine (UnityEngine): reads the prefab text form of Resources/*.prefab, the form below, into
 // a template object tree. Not part of Unity (which stores prefabs in its own format).
 //
 //   Name: Comp, Comp(field=value; field=value)     one object a line, children indented two spaces under their parent
