@@ -139,7 +139,7 @@ public class SavedDataManager : MonoBehaviour {
 	#region MADE PUZZLES
 
 	public static int SavedPuzzleCount(int row) {
-		return data.getIntData("PUZZLE_COUNT_" + row);
+		return data.getIntData(PuzzleCountKey(row));
 	}
 
 	public static int TotalSavedPuzzleCount() {
@@ -165,8 +165,7 @@ public class SavedDataManager : MonoBehaviour {
 			data.setStringData(PuzzleKey(row, i), data.getStringData(PuzzleKey(row, i + 1)));
 		}
 		data.deleteData(PuzzleKey(row, count - 1));
-		data.setIntData("PUZZLE_COUNT_" + row, count - 1);
-		data.saveData();
+		SaveInt(PuzzleCountKey(row), count - 1);
 	}
 
 	/// <summary>
@@ -175,9 +174,7 @@ public class SavedDataManager : MonoBehaviour {
 	public static void SavePuzzle(string json, int row) {
 		int count = SavedPuzzleCount(row);
 		data.addStringData(PuzzleKey(row, count), Normalize(json));
-		data.addIntData("PUZZLE_COUNT_" + row, 0);
-		data.setIntData("PUZZLE_COUNT_" + row, count + 1);
-		data.saveData();
+		SaveInt(PuzzleCountKey(row), count + 1);
 	}
 
 	/// <summary>
@@ -219,6 +216,10 @@ public class SavedDataManager : MonoBehaviour {
 			puzzles.RemoveAt(pick);
 		}
 		return picked;
+	}
+
+	static string PuzzleCountKey(int row) {
+		return "PUZZLE_COUNT_" + row;
 	}
 
 	static string PuzzleKey(int row, int index) {
@@ -263,9 +264,7 @@ public class SavedDataManager : MonoBehaviour {
 		int count = ReceivedPuzzleCount();
 		data.addStringData("RECEIVED_" + count, json);
 		data.addBoolData("RECEIVED_NEW_" + count, true);
-		data.addIntData(RECEIVED_COUNT_KEY, 0);
-		data.setIntData(RECEIVED_COUNT_KEY, count + 1);
-		data.saveData();
+		SaveInt(RECEIVED_COUNT_KEY, count + 1);
 	}
 
 	public static int ReceivedPuzzleCount() {
@@ -293,9 +292,7 @@ public class SavedDataManager : MonoBehaviour {
 	}
 
 	public static void UpdateMorePuzzleSaved(int count) {
-		data.addIntData(MORE_PUZZLE_KEY, 0);
-		data.setIntData(MORE_PUZZLE_KEY, MorePuzzleSaved() + count);
-		data.saveData();
+		SaveInt(MORE_PUZZLE_KEY, MorePuzzleSaved() + count);
 	}
 
 	#endregion
@@ -303,11 +300,17 @@ public class SavedDataManager : MonoBehaviour {
 	#region STORAGE
 
 	/// <summary>
-	/// Registers the key if it is new, then sets it.
+	/// Registers the key if it is new, then sets it (SaveInt likewise).
 	/// </summary>
 	static void SaveBool(string key, bool value) {
 		data.addBoolData(key, value);
 		data.setBoolData(key, value);
+		data.saveData();
+	}
+
+	static void SaveInt(string key, int value) {
+		data.addIntData(key, value);
+		data.setIntData(key, value);
 		data.saveData();
 	}
 
