@@ -107,9 +107,10 @@ public class StageSelectState : BasicGameState
     {
         UpdateEllipseColor();
 
-        if(Input.GetKeyDown(KeyCode.Escape))
+        // The back key does what the back button does, and nothing while the button is detached.
+        if(Input.GetKeyDown(KeyCode.Escape) && _stageSelectView.onClickBack != null)
         {
-            OnClickBack(null);
+            _stageSelectView.onClickBack(null);
         }
     }
 
@@ -195,6 +196,8 @@ public class StageSelectState : BasicGameState
         {
             _stageSelectView.onClickChapter -= OnClickChapter;
             _stageSelectView.onClickMultiplayer -= OnClickMultiplayer;
+            // Still attached when returning from a stage: attached once all the same.
+            _stageSelectView.onClickBack -= OnClickBack;
             _stageSelectView.onClickBack += OnClickBack;
         }
         else
@@ -214,6 +217,9 @@ public class StageSelectState : BasicGameState
     {
         static_audiomanager.getInstance.PlayBtnSound();
         RemoveGUIListeners();
+        // OnEnable attaches the chapter and multiplayer buttons again on return.
+        _stageSelectView.onClickChapter -= OnClickChapter;
+        _stageSelectView.onClickMultiplayer -= OnClickMultiplayer;
 
         GameManager.instance.SetGameMode( -1);
         CreatePuzzleManager.instance.selectedRow = 3; //Display 3x3 thumnail

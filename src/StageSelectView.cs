@@ -46,7 +46,7 @@ public class StageSelectView : BasicView {
 
 	public List<GameObject> ItemList = new List<GameObject>();
 	/// <summary>
-	/// The page dots showing, one a page of the list on screen.
+	/// The page dots, one a page of the list on screen (those past its pages hidden).
 	/// </summary>
 	public List<GameObject> EllipseList = new List<GameObject>();
 
@@ -100,17 +100,15 @@ public class StageSelectView : BasicView {
 	}
 
 	/// <summary>
-	/// Shows the first count page dots, centred, and makes them the EllipseList.
+	/// Shows the first count page dots, centred, and hides the rest; every dot stays in the EllipseList.
 	/// </summary>
 	public void RepositionEllipse(int count) {
 		EllipseList.Clear();
 		for (int i = 0; i < ImgEllipse.transform.childCount; i++) {
 			GameObject dot = ImgEllipse.transform.GetChild(i).gameObject;
 			dot.SetActive(i < count);
-			if (i < count) {
-				dot.transform.localPosition = new Vector3((i - (count - 1) / 2f) * ELLIPSE_SPACE, 0f, 0f);
-				EllipseList.Add(dot);
-			}
+			dot.transform.localPosition = new Vector3((i - (count - 1) / 2f) * ELLIPSE_SPACE, 0f, 0f);
+			EllipseList.Add(dot);
 		}
 	}
 

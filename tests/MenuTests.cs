@@ -81,6 +81,47 @@ public class MenuTests {
 		Harness.NoErrors();
 	}
 
+	static int States() {
+		int states = 0;
+		foreach (Transform child in Harness.Find("GameUI").transform) {
+			states += child.GetComponent<BasicGameState>() != null ? 1 : 0;
+		}
+		return states;
+	}
+
+	[Fact]
+	public void AfterTheMultiplayerListAChapterPushesOneListAndTheBackKeyOnlyWhereBackIsLive() {
+		StartMenu();
+		Harness.Run("click " + MENU + "BtnMultiplayer");
+		Harness.Wait(2f);
+		Harness.Run("click GameUI/YourPuzzlePanel(Clone)/TopLeftAnchor/BtnBack");
+		Harness.Wait(2f);
+		// On the chapter menu the back button is not live: the key does nothing.
+		Harness.Run("key escape");
+		Harness.Wait(2f);
+		Harness.Run("click " + CHAPTER + "4");
+		Harness.Wait(2f);
+		Assert.Equal(2, States());
+
+		Harness.Run("key escape");
+		Harness.Wait(2f);
+		Assert.Equal(1, States());
+		Assert.True(Active(CHAPTER + "0"));
+		Harness.NoErrors();
+	}
+
+	[Fact]
+	public void BackFromTheLastCasesPageLogsNoError() {
+		StartMenu();
+		Harness.Run("click " + CHAPTER + "0");
+		Harness.Wait(2f);
+		Harness.Run("drag " + MENU + "QuotesView/ScrollView/QuotesGrid/StageGrid0/StageItem1/0_1 -3200 0");
+		Harness.Run("click " + MENU + "BackPanel/Panel/BtnBack");
+		Harness.Wait(2f);
+		Assert.Equal(5, DotsShown());
+		Harness.NoErrors();
+	}
+
 	[Fact]
 	public void SettingsSlideOutToggleSoundAndHide() {
 		StartMenu();
