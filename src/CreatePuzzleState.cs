@@ -47,6 +47,9 @@ public class CreatePuzzleState : BasicGameState {
 
 	public override void OnEnd() {
 		RemoveGUIListeners();
+		this.RemoveGlobalEventListener("EVENT_ITEM_PLACED", ItemPlacedHandler);
+		this.RemoveGlobalEventListener("EVENT_ITEM_SCROLL_COUNT", ItemScrollCountHandler);
+		this.RemoveGlobalEventListener("EVENT_PUZZLE_SOLVED", PuzzleSolvedHandler);
 		base.OnEnd();
 	}
 	#endregion

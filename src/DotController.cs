@@ -242,8 +242,8 @@ public class DotController : MonoBehaviour {
 		GameMode mode = GameManager.instance.gameMode;
 		if(mode == GameMode.QUOTES || mode == GameMode.RIDDLE)
 			InGameState.instance.ShowPopFirstBlock();
-		else if(PuzzlePreviewState.instance != null)
-			PuzzlePreviewState.instance.ShowPopFirstBlock();
+		else
+			PuzzlePreviewState.ShowPopFirstBlock();
 	}
 
 	void Win()

@@ -347,6 +347,12 @@ public class InGameState : BasicGameState {
 			_gManager.stageTodestroy = _gManager.stageController;
 			_gManager.stageController.DeactivateStage();
 
+			// The new-object intros are children of the UI root: they go with the stage.
+			CancelInvoke("LoadNewObj");
+			for (int i = 0; i < introObj.Count; i++)
+				Destroy(introObj[i]);
+			introObj.Clear();
+
             LoadIngame(false);
 			Invoke("PopState",0.5f);
 

@@ -311,6 +311,7 @@ public class InGameView : BasicView {
 		UIEventListener.Get(BtnFBShare).onClick += OnClickShare;
 		UIEventListener.Get(BtnRestart).onClick += OnClickRestart;
 		UIEventListener.Get(TapCollider).onClick += OnClickTapCollider;
+		UIEventListener.Get(MurderNotes).onClick += OnClickNotes;
 	}
 
 	/// <summary>

@@ -384,12 +384,12 @@ public class PuzzlePreviewState : BasicGameState
 		return 0;
 	}
 	
-	public void ShowPopFirstBlock()
+	public static void ShowPopFirstBlock()
 	{
 		OKPopPanelController.CreatePopUp("Lamp should be moved first!", OnFirstBlockCallback);	
 	}
 	
-	public void OnFirstBlockCallback(bool yes)
+	public static void OnFirstBlockCallback(bool yes)
 	{
 		if (yes)
 		{

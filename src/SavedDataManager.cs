@@ -16,8 +16,8 @@ public class SavedDataManager : MonoBehaviour {
 	const int MAX_ROW = 7;
 
 	const string TUTORIAL_KEY = "TUTORIAL_DONE";
-	const string SFX_KEY = "SFX_ON";
-	const string BGM_KEY = "BGM_ON";
+	public const string SFX_KEY = "SFX_ON";
+	public const string BGM_KEY = "BGM_ON";
 	const string RECEIVED_COUNT_KEY = "RECEIVED_COUNT";
 	const string MORE_PUZZLE_KEY = "MORE_PUZZLE_SAVED";
 
@@ -75,11 +75,15 @@ public class SavedDataManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Sound is on until the player turns it off.
+	/// Sound is on until the player turns it off; the audio manager reads it before this manager wakes.
 	/// </summary>
+	public static bool SoundStatus(string key) {
+		data.addBoolData(key, true);
+		return data.getBoolData(key);
+	}
+
 	public bool GetSFXStatus() {
-		data.addBoolData(SFX_KEY, true);
-		return data.getBoolData(SFX_KEY);
+		return SoundStatus(SFX_KEY);
 	}
 
 	public void SaveSFXStatus(bool on) {
@@ -87,8 +91,7 @@ public class SavedDataManager : MonoBehaviour {
 	}
 
 	public bool GetBGMStatus() {
-		data.addBoolData(BGM_KEY, true);
-		return data.getBoolData(BGM_KEY);
+		return SoundStatus(BGM_KEY);
 	}
 
 	public void SaveBGMStatus(bool on) {

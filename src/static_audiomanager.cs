@@ -3,7 +3,7 @@ using System.Collections;
 
 /// <summary>
 /// The one audio manager: music, effects and the in-game loop, following the saved sound settings.
-/// Scene 0 holds it; until scene 1 brings SavedDataManager, sound is on (the default).
+/// Scene 0 holds it, and the saved settings hold from the first frame.
 /// </summary>
 public class static_audiomanager : MonoBehaviour {
 
@@ -119,11 +119,11 @@ public class static_audiomanager : MonoBehaviour {
 	}
 
 	private bool SfxOn() {
-		return SavedDataManager.instance == null || SavedDataManager.instance.GetSFXStatus();
+		return SavedDataManager.SoundStatus(SavedDataManager.SFX_KEY);
 	}
 
 	private bool BgmOn() {
-		return SavedDataManager.instance == null || SavedDataManager.instance.GetBGMStatus();
+		return SavedDataManager.SoundStatus(SavedDataManager.BGM_KEY);
 	}
 
 	private IEnumerator FadeBgm(float to, float time) {

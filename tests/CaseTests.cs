@@ -259,6 +259,19 @@ public class CaseTests {
 	}
 
 	[Fact]
+	public void LeavingDuringANewKindIntroPutsTheIntroAway() {
+		MenuTests.StartMenu();
+		Open("1", "RiddleView", 1);
+		Harness.Run("key escape");
+		Harness.Wait(1f);
+		Harness.Run("click " + POPUP + "BtnYes");
+		Harness.Wait(3f);
+		Assert.Null(GameObject.Find("PARTNER_SAME_INTRO(Clone)"));
+		Assert.True(Active(MenuTests.MENU + "RiddleView"));
+		Harness.NoErrors();
+	}
+
+	[Fact]
 	public void ShareHidesNextAndShareUntilItCompletes() {
 		OpenRiddle1();
 		SolveRiddle1();

@@ -191,6 +191,20 @@ public class PuzzleMakerTests {
 	}
 
 	[Fact]
+	public void EditorRefusesABlockBeforeTheLampWithItsMessage() {
+		OpenEditor();
+		Place("FirstBlock", "0_0");
+		Place("Available", "0_1");
+		Place("Block", "1_0");
+		Place("Available", "1_1");
+		Click(EDITOR + "BottomRightAnchor/BtnSolve");
+		SwipeBlock(BOARD, "right", "1,0");
+		Assert.Equal("Lamp should be moved first!", Harness.Text("GameUI/OkPopUpPanel(Clone)/LblDesc"));
+		Assert.Equal(0, GameManager.instance.usedDotCount);
+		Harness.NoErrors();
+	}
+
+	[Fact]
 	public void PreviewPlaysResetsAndGoesOnPastTheLast() {
 		OpenList(TWO, DOWN);
 		Click(PAGES + "3x3/VerticalScroll/Grid/PuzzleItem_1/Button", 2f);
