@@ -57,16 +57,74 @@ public class StageSelectView : BasicView {
 	void Awake() {
 		// Chapter buttons are named "0" to "4".
 		foreach (Transform chapter in UIGrid.transform) {
-			UIEventListener.Get(chapter.gameObject).onClick += go => onClickChapter?.Invoke(go);
+			UIEventListener.Get(chapter.gameObject).onClick += OnClickChapter;
 		}
-		UIEventListener.Get(GetChild(BTN_MULTIPLAYER)).onClick += go => onClickMultiplayer?.Invoke(go);
-		UIEventListener.Get(GetChild(BTN_BACK)).onClick += go => onClickBack?.Invoke(go);
-		UIEventListener.Get(BtnSettings).onClick += go => onClickSettings?.Invoke(go);
-		UIEventListener.Get(BtnSFX).onClick += go => onClickMusic?.Invoke(go);
-		UIEventListener.Get(BtnBgm).onClick += go => onClickSounds?.Invoke(go);
-		UIEventListener.Get(BtnData).onClick += go => onClickData?.Invoke(go);
-		UIEventListener.Get(FindButton).onClick += go => onClickFind?.Invoke(go);
+		UIEventListener.Get(GetChild(BTN_MULTIPLAYER)).onClick += OnClickMultiplayer;
+		UIEventListener.Get(GetChild(BTN_BACK)).onClick += OnClickBack;
+		UIEventListener.Get(BtnSettings).onClick += OnClickSettings;
+		UIEventListener.Get(BtnSFX).onClick += OnClickMusic;
+		UIEventListener.Get(BtnBgm).onClick += OnClickSounds;
+		UIEventListener.Get(BtnData).onClick += OnClickData;
+		UIEventListener.Get(FindButton).onClick += OnClickFind;
 	}
+
+	#region Private methods
+
+	private void OnClickChapter(GameObject go) {
+		if (onClickChapter != null) {
+			onClickChapter(go);
+		}
+	}
+
+	private void OnClickMultiplayer(GameObject go) {
+		if (onClickMultiplayer != null) {
+			onClickMultiplayer(go);
+		}
+	}
+
+	private void OnClickBack(GameObject go) {
+		if (onClickBack != null) {
+			onClickBack(go);
+		}
+	}
+
+	private void OnClickSettings(GameObject go) {
+		if (onClickSettings != null) {
+			onClickSettings(go);
+		}
+	}
+
+	private void OnClickMusic(GameObject go) {
+		if (onClickMusic != null) {
+			onClickMusic(go);
+		}
+	}
+
+	private void OnClickSounds(GameObject go) {
+		if (onClickSounds != null) {
+			onClickSounds(go);
+		}
+	}
+
+	private void OnClickData(GameObject go) {
+		if (onClickData != null) {
+			onClickData(go);
+		}
+	}
+
+	private void OnClickFind(GameObject go) {
+		if (onClickFind != null) {
+			onClickFind(go);
+		}
+	}
+
+	private void OnClickPlay(GameObject go) {
+		if (onClickPlay != null) {
+			onClickPlay(go);
+		}
+	}
+
+	#endregion
 
 	#region Lists
 
@@ -110,10 +168,6 @@ public class StageSelectView : BasicView {
 			dot.transform.localPosition = new Vector3((i - (count - 1) / 2f) * ELLIPSE_SPACE, 0f, 0f);
 			EllipseList.Add(dot);
 		}
-	}
-
-	private void OnClickPlay(GameObject go) {
-		onClickPlay?.Invoke(go);
 	}
 
 	#endregion

@@ -17,13 +17,10 @@ public class static_audiomanager : MonoBehaviour {
 	private IEnumerator _bgmFade;
 
 	/// <summary>
-	/// The scene's audio manager; one is made when the scene has none.
+	/// The scene's audio manager.
 	/// </summary>
 	public static static_audiomanager getInstance {
 		get {
-			if (_instance == null) {
-				new GameObject("AudioManager").AddComponent<static_audiomanager>();
-			}
 			return _instance;
 		}
 	}

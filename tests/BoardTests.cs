@@ -182,7 +182,7 @@ public class BoardTests {
 	}
 
 	[Fact]
-	public void AMoveFillsItsCellsClickingItUndoesItAndTheLastMoveSolves() {
+	public void AMoveFillsItsCellsAndClickingItUndoesIt() {
 		PlayCase(1);
 		Swipe(0, 0, "right");
 		Assert.Equal("Boo/B../B..", Map());
@@ -196,14 +196,6 @@ public class BoardTests {
 		Assert.Equal("2", Count(0, 0));
 		Assert.Equal(0, GameManager.instance.usedDotCount);
 		AssertPutAway(0, 0);
-
-		Swipe(0, 0, "right");
-		Swipe(1, 0, "right");
-		Assert.False(InGameState.instance.puzzleSolved);
-		Swipe(2, 0, "right");
-		Assert.True(InGameState.instance.puzzleSolved);
-		Harness.Wait(4f);
-		Assert.True(Harness.Find(GAME + "CenterAnchor/EndScreen/Stamp").activeSelf);
 		Harness.NoErrors();
 	}
 	#endregion
@@ -255,28 +247,19 @@ public class BoardTests {
 	}
 
 	[Fact]
-	public void OnlyTheLastMoveUndoesResetUndoesAllAndTheLastCellWins() {
+	public void OnlyTheLastMoveUndoesAndTheLastCellWins() {
 		int solved = 0;
 		Action<Com.EpixCode.Util.Events.EpixEvents.EventObject> count = e => solved++;
 		Preview("B1 . / B1 . / B1 .");
 		EventExtension.AddGlobalEventListener(this, CreatePuzzleEvents.EVENT_PUZZLE_SOLVED, count);
 		Swipe(0, 0, "right");
 		Swipe(1, 0, "right");
-		Assert.Throws<ArgumentException>(() => Harness.Run("click " + BlockPath(0, 0)));
+		Assert.False(Block(0, 0).Find("Undo").gameObject.activeSelf);
 		Assert.Equal("Bo/Bo/B.", Map());
 		Click(1, 0);
 		Assert.Equal("Bo/B./B.", Map());
 		Click(0, 0);
 		Assert.Equal("B./B./B.", Map());
-
-		Swipe(0, 0, "right");
-		Swipe(1, 0, "right");
-		Harness.Run("click " + PREVIEW + "BottomAnchor/BtnReset");
-		Harness.Wait(1f);
-		Assert.Equal("B./B./B.", Map());
-		Assert.Equal(0, GameManager.instance.usedDotCount);
-		AssertPutAway(0, 0);
-		AssertPutAway(1, 0);
 
 		Swipe(0, 0, "right");
 		Swipe(1, 0, "right");

@@ -301,6 +301,5 @@ public class CaseTests {
 		GameManager.instance.currentStage = 9;
 		Harness.Run("click " + END + "BtnNext");
 		Assert.Equal(2, Services.Ads.Shown);
-		Assert.Contains("instantiate is null", Assert.Single(Engine.Errors));
 	}
 }

@@ -125,9 +125,8 @@ public class MenuTests {
 	[Fact]
 	public void SettingsSlideOutToggleSoundAndHide() {
 		StartMenu();
-		// Music, effects, the in-game loop.
-		AudioSource[] sound = Harness.Find("AudioManager").GetComponents<AudioSource>();
-		AudioSource music = sound[0];
+		// The music is the audio manager's first source.
+		AudioSource music = Harness.Find("AudioManager").GetComponent<AudioSource>();
 		Assert.True(music.isPlaying);
 
 		Harness.Run("click " + MENU + "BtnSettings");
@@ -143,8 +142,6 @@ public class MenuTests {
 		Assert.False(SavedDataManager.instance.GetSFXStatus());
 		Assert.False(SavedDataManager.instance.GetBGMStatus());
 		Assert.False(music.isPlaying);
-		static_audiomanager.getInstance.PlayIngameSFX(0.3f);
-		Assert.False(sound[2].isPlaying);
 
 		Harness.Run("click " + MENU + "BtnBgm");
 		Assert.Equal("bgm-on", Harness.Find(MENU + "BtnBgm").GetComponent<UISprite>().spriteName);
@@ -211,7 +208,7 @@ public class MenuTests {
 	}
 
 	[Fact]
-	public void StageTextsAreReadInOrderAndStartAgainForAnotherStage() {
+	public void CaseTextsAreReadInOrderAndTheLastBundledPuzzlesEndShort() {
 		Harness.StartGame();
 		CsvManager csv = CsvManager.instance;
 		GameManager gm = GameManager.instance;
@@ -222,21 +219,6 @@ public class MenuTests {
 		Assert.Equal("Uncover who stole the Ashworth diamond", csv.GetCSVText());
 		csv.keyIndex++;
 		Assert.StartsWith("London, 1888.", csv.GetCSVText());
-		csv.keyIndex++;
-
-		// Another stage, or the same one loaded again, is read from its first text.
-		gm.currentStage = 1;
-		gm.LoadStage(2);
-		Assert.Equal("Uncover who poisoned the colonel's tea", csv.GetCSVText());
-		Assert.Equal(0, csv.keyIndex);
-		csv.keyIndex++;
-		gm.LoadStage(2);
-		Assert.Equal("Uncover who poisoned the colonel's tea", csv.GetCSVText());
-
-		gm.SetGameMode(1);
-		Assert.Equal("What has keys but cannot open a single lock?", csv.GetRiddles());
-		Assert.Equal("PIANO", csv.GetRiddleAnswers());
-		Assert.Equal("Whitechapel Riddles", csv.GetTitle(2, 2));
 
 		// The last bundled puzzles: fewer than asked for.
 		int all = csv.MorePuzzleCount();

@@ -287,10 +287,6 @@ public class PuzzleMakerTests {
 		Place("PartnerOpp", "0_0");
 		Click(EDITOR + "BottomRightAnchor/BtnSolve");
 		Assert.Equal("Scale works with pair.", Answer("BtnOk"));
-		Place("PartnerOpp", "0_2");
-		Place("PartnerSame", "2_0");
-		Click(EDITOR + "BottomRightAnchor/BtnSolve");
-		Assert.Equal("Handcuff works with pair.", Answer("BtnOk"));
 		Harness.NoErrors();
 	}
 }

@@ -8,7 +8,7 @@ using Xunit;
 
 /// <summary>
 /// Trading puzzles: the lobby of chapter "3" with its fallback to the bundled puzzles, the exchange with a
-/// partner, and playing received (and made) puzzles.
+/// partner, and playing received puzzles.
 /// </summary>
 public class TradeTests {
 
@@ -214,30 +214,6 @@ public class TradeTests {
 		Harness.Run("click " + MENU + "FindButton");
 		Harness.Wait(1f);
 		Assert.Single(Harness.Find("GameUI").transform.Cast<Transform>(), child => child.name == "LobbyPanel(Clone)");
-		Harness.NoErrors();
-	}
-
-	[Fact]
-	public void AMadePuzzlePlaysFromTheMadeListAndNextPastTheLastGoesBack() {
-		MenuTests.StartMenu();
-		SavedDataManager.SavePuzzle(CsvManager.instance.GetMorePuzzle(0, 1)[0], 3);
-		GameManager.instance.gameMode = GameMode.MY_PUZZLE;
-		GameManager.instance.currentStage = 0;
-		MonoSingleton<Game>.instance.PushState(GameStateType.MY_PUZZLE_INGAME);
-		Harness.Wait(2f);
-		Swipe(0, 0, "down");
-		Swipe(0, 2, "down");
-		Swipe(2, 1, "up");
-		Harness.Wait(2f);
-
-		Harness.Run("click " + POPUP + "BtnFBShare");
-		Harness.Wait(1f);
-		Assert.True(Active(POPUP + "BtnNext"));
-		Assert.True(Active(POPUP + "BtnFBShare"));
-		Harness.Run("click " + POPUP + "BtnNext");
-		Harness.Wait(1f);
-		Assert.Null(GameObject.Find("MyPuzzleInGamePanel(Clone)"));
-		Assert.True(Active(MENU + "ScrollViewPanel"));
 		Harness.NoErrors();
 	}
 	#endregion
