@@ -24,27 +24,22 @@ namespace UnityEngine
 		public static float deltaTime { get; internal set; }
 		public static int frameCount { get; internal set; }
 		public static float timeScale { get; set; } = 1f;
-		public static float realtimeSinceStartup { get; internal set; }
 	}
 
 	public static class Screen
 	{
 		public static int width { get { return 640; } }
-		public static int height { get { return 1136; } }
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) { Console.Out.WriteLine(message); }
-		public static void LogWarning(object message) { Console.Out.WriteLine("Warning: " + message); }
 
 		public static void LogError(object message)
 		{
 			Console.Error.WriteLine("Error: " + message);
 			Engine.Errors.Add(message == null ? "null" : message.ToString());
 		}
-
-		public static void LogException(Exception exception) { Engine.LogException(exception); }
 	}
 
 	public static class Input
@@ -56,10 +51,6 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		KeypadEnter = 271, UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-		Mouse0 = 323, Mouse1, Mouse2
+		Escape = 27
 	}
 }

@@ -37,8 +37,5 @@ namespace UnityEngine
 	// Scene loads are done at once here, so it is always done.
 	public class AsyncOperation : YieldInstruction
 	{
-		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
-		public bool allowSceneActivation { get; set; } = true;
 	}
 }

@@ -72,7 +72,6 @@ namespace UnityEngine
 			Time.frameCount++;
 			Time.deltaTime = dt * Time.timeScale;
 			Time.now += Time.deltaTime;
-			Time.realtimeSinceStartup += dt;
 
 			foreach (MonoBehaviour b in Behaviours())
 				if (b.awoken && !b.started && b.enabled && b.IsLive)
@@ -111,7 +110,7 @@ namespace UnityEngine
 			destroys.Clear();
 			Errors.Clear();
 			keysDown.Clear(); keysNext.Clear(); buttonsDown.Clear(); buttonsNext.Clear();
-			Time.now = 0; Time.deltaTime = 0; Time.frameCount = 0; Time.timeScale = 1; Time.realtimeSinceStartup = 0;
+			Time.now = 0; Time.deltaTime = 0; Time.frameCount = 0; Time.timeScale = 1;
 			PlayerPrefs.ResetStore();
 			Resources.ClearCache();
 			OnReset?.Invoke();
@@ -307,7 +306,7 @@ namespace UnityEngine
 
 		internal static void CancelInvokes(MonoBehaviour owner, string name)
 		{
-			invokes.RemoveAll(i => i.owner == (object)owner && (name == null || i.name == name));
+			invokes.RemoveAll(i => i.owner == (object)owner && i.name == name);
 		}
 
 		static bool Ready(Coroutine c)

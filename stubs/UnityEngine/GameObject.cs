@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+	public enum SendMessageOptions { DontRequireReceiver }
 
 	public sealed class GameObject : Object
 	{
@@ -17,12 +17,6 @@ namespace UnityEngine
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false) { }
-
-		public GameObject(string name, params Type[] components) : this(name, false)
-		{
-			foreach (Type t in components)
-				AddComponent(t);
-		}
 
 		internal GameObject(string name, bool template)
 		{
@@ -109,13 +103,6 @@ namespace UnityEngine
 			return all.Length > 0 ? all[0] : default(T);
 		}
 
-		public Component GetComponentInChildren(Type type, bool includeInactive = false)
-		{
-			List<Component> list = new List<Component>();
-			Gather(this, list, includeInactive, true);
-			return list.Find(c => type.IsInstanceOfType(c));
-		}
-
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
 			List<Component> list = new List<Component>();
@@ -139,31 +126,24 @@ namespace UnityEngine
 
 		#region Messages
 		// Calls the method by name on every MonoBehaviour of this object (not sent to inactive objects).
-		public void SendMessage(string methodName) { Send(methodName, false, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { Send(methodName, true, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { Send(methodName, true, value, options); }
-		public void SendMessage(string methodName, SendMessageOptions options) { Send(methodName, false, null, options); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options) { Send(methodName, true, value); }
 
-		void Send(string methodName, bool hasArg, object value, SendMessageOptions options)
+		void Send(string methodName, bool hasArg, object value)
 		{
 			if (!activeInHierarchy)
 				return;
-			bool received = false;
 			foreach (Component c in components.ToArray())
 				if (c is MonoBehaviour && !c.destroyed)
-					received |= Engine.Call(c, methodName, hasArg, value);
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+					Engine.Call(c, methodName, hasArg, value);
 		}
 		#endregion
 
-		// An active scene object by name at any depth, or by a '/' path from a root.
+		// An active scene object by name at any depth.
 		public static GameObject Find(string name)
 		{
-			string[] parts = name.Trim('/').Split('/');
 			foreach (GameObject root in Engine.roots.ToArray())
 			{
-				GameObject found = parts.Length > 1 ? FindPath(root, parts) : FindName(root, name);
+				GameObject found = FindName(root, name);
 				if (found != null)
 					return found;
 			}
@@ -183,14 +163,6 @@ namespace UnityEngine
 					return found;
 			}
 			return null;
-		}
-
-		static GameObject FindPath(GameObject root, string[] parts)
-		{
-			if (root.name != parts[0])
-				return null;
-			Transform t = root.transform.Find(string.Join("/", parts, 1, parts.Length - 1));
-			return t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
 		}
 	}
 }

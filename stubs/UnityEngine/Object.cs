@@ -47,7 +47,6 @@ namespace UnityEngine
 
 		#region Instantiate
 		public static Object Instantiate(Object original) { return Clone(original, false, default, default); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, true, position, rotation); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, false, default, default); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone(original, true, position, rotation); }
 
@@ -56,13 +55,7 @@ namespace UnityEngine
 		{
 			if (IsNull(original))
 				throw new ArgumentException("The Object you want to instantiate is null.");
-			GameObject src = original as GameObject ?? (original as Component)?.gameObject;
-			if (src == null)
-			{
-				Object o = (Object)original.MemberwiseClone();
-				o.name = original.name + "(Clone)";
-				return o;
-			}
+			GameObject src = original as GameObject;
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			GameObject copy = CopyTree(src, map);
 			copy.name = src.name + "(Clone)";
@@ -90,7 +83,7 @@ namespace UnityEngine
 			List<Component> pairs = new List<Component>();
 			GameObject copy = CopyObjects(src, null, map, pairs);
 			foreach (Component c in pairs)
-				CopyFields(c, map[c], c.GetType(), map, 0);
+				CopyFields(c, map[c], c.GetType(), map);
 			return copy;
 		}
 
@@ -126,13 +119,13 @@ namespace UnityEngine
 		}
 
 		// Copies the fields Unity serializes: public or [SerializeField], not static, readonly, [NonSerialized] or delegates,
-		// of types Unity can keep (values, strings, enums, structs, Unity objects, lists and arrays of those, [Serializable] classes).
-		static void CopyFields(object from, object to, Type type, Dictionary<Object, Object> map, int depth)
+		// of types Unity can keep (values, strings, enums, structs, Unity objects, lists and arrays of those).
+		static void CopyFields(object from, object to, Type type, Dictionary<Object, Object> map)
 		{
 			for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 					if (IsSerialized(f))
-						f.SetValue(to, CopyValue(f.GetValue(from), map, depth));
+						f.SetValue(to, CopyValue(f.GetValue(from), map));
 		}
 
 		internal static bool IsSerialized(FieldInfo f)
@@ -154,16 +147,10 @@ namespace UnityEngine
 				return t.GetArrayRank() == 1 && CanKeep(t.GetElementType());
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
 				return CanKeep(t.GetGenericArguments()[0]);
-			return IsPlainSerializable(t);
+			return false;
 		}
 
-		static bool IsPlainSerializable(Type t)
-		{
-			return t.IsClass && !t.IsAbstract && !t.IsGenericType && t.Assembly != typeof(object).Assembly
-				&& t.GetCustomAttribute<SerializableAttribute>() != null && t.GetConstructor(Type.EmptyTypes) != null;
-		}
-
-		static object CopyValue(object v, Dictionary<Object, Object> map, int depth)
+		static object CopyValue(object v, Dictionary<Object, Object> map)
 		{
 			if (v == null)
 				return null;
@@ -176,21 +163,17 @@ namespace UnityEngine
 			{
 				Array copy = Array.CreateInstance(t.GetElementType(), a.Length);
 				for (int i = 0; i < a.Length; i++)
-					copy.SetValue(CopyValue(a.GetValue(i), map, depth), i);
+					copy.SetValue(CopyValue(a.GetValue(i), map), i);
 				return copy;
 			}
 			if (v is IList list && t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
 			{
 				IList copy = (IList)Activator.CreateInstance(t);
 				foreach (object e in list)
-					copy.Add(CopyValue(e, map, depth));
+					copy.Add(CopyValue(e, map));
 				return copy;
 			}
-			if (depth >= 7 || !IsPlainSerializable(t))
-				return null;
-			object plain = Activator.CreateInstance(t);
-			CopyFields(v, plain, t, map, depth + 1);
-			return plain;
+			return null;
 		}
 		#endregion
 	}

@@ -207,19 +207,16 @@ namespace UnityEngine
 			CultureInfo inv = CultureInfo.InvariantCulture;
 			if (type == typeof(string)) return text;
 			if (type == typeof(int)) return int.Parse(text, inv);
-			if (type == typeof(float)) return float.Parse(text, inv);
-			if (type == typeof(double)) return double.Parse(text, inv);
-			if (type == typeof(long)) return long.Parse(text, inv);
 			if (type == typeof(bool)) return bool.Parse(text);
 			if (type.IsEnum) return Enum.Parse(type, text);
 			if (type == typeof(Color)) return ParseColor(text);
-			if (type == typeof(Vector3) || type == typeof(Vector2))
+			if (type == typeof(Vector3))
 			{
 				float[] n = text.Split((char[])null, StringSplitOptions.RemoveEmptyEntries).Select(x => float.Parse(x, inv)).ToArray();
 				if (n.Length < 2 || n.Length > 3)
 					throw new FormatException("a vector is \"x y\" or \"x y z\"");
 				Vector3 v = new Vector3(n[0], n[1], n.Length == 3 ? n[2] : 0f);
-				return type == typeof(Vector3) ? (object)v : (Vector2)v;
+				return v;
 			}
 			Type element = type.IsArray ? type.GetElementType()
 				: type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
@@ -255,22 +252,11 @@ namespace UnityEngine
 		}
 
 		// A '/' path in the prefab ('.' = the root), else a prefab in Resources: that object or its component of the
-		// field's type. Other asset fields (Font, Material, ...) take a Resources asset, or a plain one of that name.
+		// field's type.
 		static Object Reference(string text, Type type, GameObject root)
 		{
 			if (text.Length == 0 || text == "null")
 				return null;
-			bool scene = type == typeof(GameObject) || type == typeof(Object) || typeof(Component).IsAssignableFrom(type);
-			if (!scene)
-			{
-				Object asset = Resources.Load(text, type);
-				if (asset == null && !type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null)
-				{
-					asset = (Object)Activator.CreateInstance(type);
-					asset.name = text.Substring(text.LastIndexOf('/') + 1);
-				}
-				return asset ?? throw new FormatException("no " + type.Name + " " + text);
-			}
 			Transform t = text == "." ? root.transform : root.transform.Find(text);
 			GameObject go = t != null ? t.gameObject : Resources.Load(text, typeof(GameObject)) as GameObject;
 			if (go == null)

@@ -15,20 +15,18 @@ namespace UnityEngine
 		internal static void ClearCache() { cache.Clear(); }
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
-		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			Type type = systemTypeInstance;
 			path = path.Replace('\\', '/').Trim('/');
-			bool component = typeof(Component).IsAssignableFrom(type);
-			if (component || type.IsAssignableFrom(typeof(GameObject)))
+			if (type.IsAssignableFrom(typeof(GameObject)))
 			{
 				string file = FindFile(path + ".prefab");
 				if (file != null)
 				{
 					GameObject go = (GameObject)Cached(file, () => PrefabLoader.Load(file));
-					return component ? go.GetComponent(type) : go;
+					return go;
 				}
 			}
 			if (type.IsAssignableFrom(typeof(TextAsset)))
@@ -38,17 +36,6 @@ namespace UnityEngine
 					if (file != null)
 						return Cached(file, () => new TextAsset(File.ReadAllText(file)) { name = Path.GetFileNameWithoutExtension(file) });
 				}
-			// Any other asset is a plain object of the asked type, when a file of that name exists.
-			if (!component && type != typeof(GameObject) && type != typeof(TextAsset) && !type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null)
-			{
-				int slash = path.LastIndexOf('/');
-				string dir = FindFile(slash < 0 ? "" : path.Substring(0, slash)), last = path.Substring(slash + 1);
-				string file = dir == null || !Directory.Exists(dir) ? null : Directory.GetFiles(dir).FirstOrDefault(f =>
-					string.Equals(Path.GetFileNameWithoutExtension(f), last, StringComparison.OrdinalIgnoreCase)
-					&& !new[] { ".prefab", ".txt", ".csv" }.Contains(Path.GetExtension(f).ToLowerInvariant()));
-				if (file != null)
-					return Cached(file + "|" + type.FullName, () => { Object o = (Object)Activator.CreateInstance(type); o.name = last; return o; });
-			}
 			return null;
 		}
 
@@ -63,7 +50,7 @@ namespace UnityEngine
 		static string FindFile(string relative)
 		{
 			string full = Path.Combine(Engine.ResourcesPath, relative);
-			if (File.Exists(full) || (relative == "" && Directory.Exists(full)))
+			if (File.Exists(full))
 				return full;
 			string at = Engine.ResourcesPath;
 			foreach (string part in relative.Split('/'))

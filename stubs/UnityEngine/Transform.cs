@@ -65,26 +65,11 @@ namespace UnityEngine
 			set { localEulerAngles = m_Parent == null ? value : value - m_Parent.eulerAngles; }
 		}
 
-		public Quaternion rotation { get { return Quaternion.Euler(eulerAngles); } set { eulerAngles = value.eulerAngles; } }
-
 		static float Div(float a, float b) { return b == 0 ? 0 : a / b; }
 
 		#region Hierarchy
 		// Setting parent keeps the local position, rotation and scale.
 		public Transform parent { get { return m_Parent; } set { SetParent(value, false); } }
-
-		public Transform root
-		{
-			get
-			{
-				Transform t = this;
-				while (t.m_Parent != null)
-					t = t.m_Parent;
-				return t;
-			}
-		}
-
-		public void SetParent(Transform p) { SetParent(p, true); }
 
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
@@ -135,12 +120,6 @@ namespace UnityEngine
 		}
 
 		public Transform FindChild(string n) { return Find(n); }
-
-		public void DetachChildren()
-		{
-			foreach (Transform c in children.ToArray())
-				c.parent = null;
-		}
 
 		// Walks the children there were when the walk began (a child that leaves the parent meanwhile is still visited).
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
