@@ -8,7 +8,7 @@ using UnityEngine;
 public class iTween : MonoBehaviour
 {
 	public enum EaseType { easeInBack, easeInQuart, easeOutBack, easeOutCubic, easeOutExpo, elastic }
-	public enum LoopType { none, pingPong }
+	public enum LoopType { pingPong }
 
 	// The camera fade: an object and its level (0 clear .. 1 covered); nothing is drawn.
 	public static float cameraFadeLevel;
@@ -143,7 +143,7 @@ public class iTween : MonoBehaviour
 		return transform.localScale;
 	}
 
-	// The value the Hash names: `current` with "position" (moves) or "scale" (scales), then "x"/"y"/"z", applied.
+	// The value the Hash names: `current` with "position" (moves) or "scale" (scales), then "x"/"y", applied.
 	Vector3 Target(Vector3 current)
 	{
 		Vector3 v = current;
@@ -152,7 +152,6 @@ public class iTween : MonoBehaviour
 		if (args.Contains(whole)) v = (Vector3)args[whole];
 		if (args.Contains("x")) v.x = Convert.ToSingle(args["x"]);
 		if (args.Contains("y")) v.y = Convert.ToSingle(args["y"]);
-		if (args.Contains("z")) v.z = Convert.ToSingle(args["z"]);
 		return v;
 	}
 

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class UIScrollView : MonoBehaviour
 {
-	public enum Movement { Horizontal, Vertical, Unrestricted }
+	public enum Movement { Horizontal, Vertical }
 
 	public Movement movement = Movement.Horizontal;
 	UIPanel mPanel;
@@ -22,11 +22,5 @@ public class UIScrollView : MonoBehaviour
 	{
 		transform.localPosition = transform.localPosition + relative;
 		if (panel != null) panel.clipOffset = new Vector2(panel.clipOffset.x - relative.x, panel.clipOffset.y - relative.y);
-	}
-
-	// Back to the start: clip offset zero.
-	public void ResetPosition()
-	{
-		if (panel != null) MoveRelative(new Vector3(panel.clipOffset.x, panel.clipOffset.y, 0f));
 	}
 }
