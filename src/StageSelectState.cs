@@ -191,17 +191,19 @@ public class StageSelectState : BasicGameState
     private void SetBtnBackListener(bool enabled)
     {
         // true means a stage list is showing: the back button is live and the chapter and
-        // multiplayer buttons are detached. false restores the chapter menu.
+        // multiplayer buttons are detached. false restores the chapter menu. Returns call it with
+        // their listeners still attached, so each is removed before it is added: attached once.
         if(enabled)
         {
             _stageSelectView.onClickChapter -= OnClickChapter;
             _stageSelectView.onClickMultiplayer -= OnClickMultiplayer;
-            // Still attached when returning from a stage: attached once all the same.
             _stageSelectView.onClickBack -= OnClickBack;
             _stageSelectView.onClickBack += OnClickBack;
         }
         else
         {
+            _stageSelectView.onClickChapter -= OnClickChapter;
+            _stageSelectView.onClickMultiplayer -= OnClickMultiplayer;
             _stageSelectView.onClickChapter += OnClickChapter;
             _stageSelectView.onClickMultiplayer += OnClickMultiplayer;
             _stageSelectView.onClickBack -= OnClickBack;
@@ -217,9 +219,6 @@ public class StageSelectState : BasicGameState
     {
         static_audiomanager.getInstance.PlayBtnSound();
         RemoveGUIListeners();
-        // OnEnable attaches the chapter and multiplayer buttons again on return.
-        _stageSelectView.onClickChapter -= OnClickChapter;
-        _stageSelectView.onClickMultiplayer -= OnClickMultiplayer;
 
         GameManager.instance.SetGameMode( -1);
         CreatePuzzleManager.instance.selectedRow = 3; //Display 3x3 thumnail
