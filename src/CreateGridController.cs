@@ -331,11 +331,13 @@ public class CreateGridController : MonoBehaviour
 		_gridData.Add("row",rowCount);
 		_gridData.Add("column",columnCount);
 
-		// The scroll count events are skipped after a drop that raised the item popup.
+		// The scroll count events are skipped after a drop that raised the item popup, for that
+		// drop only.
 		if(!didShowItemPopup)
 		{
 			UpdateItemCount();
 		}
+		didShowItemPopup = false;
 	}
 
 	private void ItemDropHandler(Com.EpixCode.Util.Events.EpixEvents.EventObject eventObject)

@@ -170,7 +170,8 @@ public class CreatePuzzleView : BasicView {
 		GetChild (STAGE).SetActive (false);
 
 		GameObject stage = GetChild(STAGE).gameObject;
-		stage.AddComponent<UpdateUI>();
+		if (stage.GetComponent<UpdateUI>() == null)
+			stage.AddComponent<UpdateUI>();
 		UpdateUI updateUI = stage.GetComponent<UpdateUI>();
 		updateUI.UpdateDotUI();
 		updateUI.UpdateGrid();

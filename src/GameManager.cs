@@ -129,8 +129,9 @@ public class GameManager : MonoBehaviour {
 	}
 	
 	public void RemoveUsedBlock(GameObject go){
-		if (usedBlockList.Count > 0){
-			usedBlockList.Remove(go);
+		// The last occurrence goes, as AddUsedBlock looks at the last one.
+		if (usedBlockList.Contains(go)){
+			usedBlockList.RemoveAt(usedBlockList.LastIndexOf(go));
 		}
 		
 		// After a removal the new last dot gets its sprite, undo and collider back, so the player
@@ -242,7 +243,7 @@ public class GameManager : MonoBehaviour {
 	}
 
 	public void SetBlur(bool isEnable){
-		puzzleBlur.enabled = false;
+		puzzleBlur.enabled = isEnable;
 	}
 
 	public void SetSFXCount(int loopSFXCount){

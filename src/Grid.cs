@@ -484,12 +484,12 @@ public class Grid : MonoBehaviour {
 			transform.GetChild(0).GetComponent<GridContent>().ChangeDotSprite();
 			foreach(Transform t in transform.GetChild(0))
 			{
-				if(transform.name.Contains("Dot"))
+				if(t.name.Contains("Dot"))
 				{
 
-					transform.GetComponent<GridContent>().showCountOnly = showCountOnly;
-					transform.GetComponent<GridContent>().showIconOnly = showIconOnly;
-					transform.GetComponent<GridContent>().ChangeDotSprite();
+					t.GetComponent<GridContent>().showCountOnly = showCountOnly;
+					t.GetComponent<GridContent>().showIconOnly = showIconOnly;
+					t.GetComponent<GridContent>().ChangeDotSprite();
 				}
 			}
 		}

@@ -85,8 +85,8 @@ public class GridMaker : MonoBehaviour {
 		}
 		
 		// With null data, CreateGrid returns at once, so SaveGridArray needs rowCount ×
-		// columnCount cell children to exist already.
-		if(!GridIsCreated())
+		// columnCount cell children to exist already. Given data always builds the grid.
+		if(gridData != null || !GridIsCreated())
 			CreateGrid(gridData);
 		
 		SaveGridArray();
@@ -102,12 +102,11 @@ public class GridMaker : MonoBehaviour {
 		allGrid.Clear();
 		totalBlockCount = 0;
 		GameManager.instance.dotCount = 0;
+		loopCount = 0;
 		for (int i = 0; i < rowCount ; i++)
 		{
 			for (int ii = 0; ii < columnCount; ii++)
 			{
-				// loopCount is not reset here, only in CreateGrid, so a second call without
-				// CreateGrid reads past the children.
 				Grid grid = transform.GetChild(loopCount).GetComponent<Grid>();
 				grid.rowIndex = i;
 				grid.columnIndex = ii;

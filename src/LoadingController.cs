@@ -23,7 +23,7 @@ public class LoadingController : MonoBehaviour {
 		Application.LoadLevelAdditiveAsync(1);
 		yield return new WaitForSeconds(3f);
 		TweenAlpha.Begin (gameObject, 0.5f, 0f);
-		footsteps.StopPlayback();
+		footsteps.enabled = false;
 		yield return new WaitForSeconds(0.5f);
 		// Waits the same 0.5 s as the fade so the object is removed only once fully transparent.
 		DestroyObject (gameObject);

@@ -209,9 +209,9 @@ public class MyPuzzleInGameView : BasicView
         // appear during the animation.
         GetChild(STAGE).SetActive(false); //0728, 퍼즐 애니메이션때문에 추가함
         GameObject obj = GetChild(STAGE).gameObject;
-        // Every call adds another UpdateUI to Stage, and GetComponent then returns the first one
-        // on the object.
-        obj.AddComponent<UpdateUI>();
+        // Stage keeps the one UpdateUI it was given for an earlier puzzle.
+        if (obj.GetComponent<UpdateUI>() == null)
+            obj.AddComponent<UpdateUI>();
         UpdateUI updateUI = obj.GetComponent<UpdateUI>();
         updateUI.UpdateDotUI();
         updateUI.UpdateGrid();

@@ -118,5 +118,7 @@ public class OKPopPanelController : MonoBehaviour {
 		Debug.Log ("OnClickYes");
 		ClosePopUp (true);
 		static_audiomanager.getInstance.PlayBtnSound();
+		// A second tap during the close animation must not run the callback again.
+		DisableButtons ();
 	}
 }

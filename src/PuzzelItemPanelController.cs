@@ -149,15 +149,15 @@ public class PuzzelItemPanelController : MonoBehaviour
         // 70 units right on the left side, 80 units left on the right side.
         if (arrow.transform.localPosition.x < -200)
         {
-            checkBg.x -= 70;
-            checkClose.x -= 70;
-            checkItem.x -= 70;
+            checkBg.x += 70;
+            checkClose.x += 70;
+            checkItem.x += 70;
         }
         else if (arrow.transform.localPosition.x > 200)
         {
-            checkBg.x += 80;
-            checkClose.x += 80;
-            checkItem.x += 80;
+            checkBg.x -= 80;
+            checkClose.x -= 80;
+            checkItem.x -= 80;
         }
 
         popupBG.transform.localPosition = checkBg;

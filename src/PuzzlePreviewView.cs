@@ -123,7 +123,8 @@ public class PuzzlePreviewView : BasicView
 		// afterwards.
 		GetChild(STAGE).SetActive(false);
 		GameObject stage = GetChild(STAGE).gameObject;
-		stage.AddComponent<UpdateUI>();
+		if (stage.GetComponent<UpdateUI>() == null)
+			stage.AddComponent<UpdateUI>();
 		UpdateUI uStage = stage.GetComponent<UpdateUI>();
 		uStage.UpdateDotUI();
 		uStage.UpdateGrid();

@@ -664,8 +664,9 @@ public class StageSelectState : BasicGameState
         Transform stage = null;
         Transform itemChild = null;
         int count = 0;
-        // Uses the grid page under the current scroll offset, and remembers it in cachedOffset.
-        if(activeUIGrid.transform.GetChild(offset) == null)
+        // Uses the grid page under the current scroll offset, and remembers it in cachedOffset. An
+        // offset past this grid's pages falls back to the cached one.
+        if(offset >= activeUIGrid.transform.childCount)
         {
             stage = activeUIGrid.transform.GetChild(cachedOffset);
             count = activeUIGrid.transform.GetChild(cachedOffset).childCount;

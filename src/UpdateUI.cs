@@ -115,8 +115,7 @@ public class UpdateUI : MonoBehaviour
 								hasNewSprite = false;
 
 								// Destroying a child inside this index loop shifts later children
-								// down, so the child right after a destroyed "Shadow" is skipped
-								// on this pass.
+								// down, so the index steps back and the next child is read at it.
 								for (int j = 0; j < blockTransform.childCount; j++) {
 
 										if (blockTransform.GetChild (j).name.Contains ("Shadow")) {
@@ -124,6 +123,8 @@ public class UpdateUI : MonoBehaviour
 												GameObject shadowObject = blockTransform.GetChild (j).gameObject;
 												if (shadowObject) {
 														DestroyImmediate (shadowObject);
+														j--;
+														continue;
 												}
 										}
 

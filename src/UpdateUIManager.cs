@@ -13,9 +13,9 @@ public class UpdateUIManager : MonoBehaviour {
 
 			for (int i = 0; i < stagesToUpdate.Count; i++) {
 				GameObject stageToUpdate = stagesToUpdate [i];
-				// Each call adds another UpdateUI component. GetComponent then returns the first
-				// one on the object.
-				stageToUpdate.AddComponent<UpdateUI>();
+				// A stage keeps the one UpdateUI it was given on an earlier call.
+				if (stageToUpdate.GetComponent<UpdateUI>() == null)
+					stageToUpdate.AddComponent<UpdateUI>();
 				UpdateUI updateUI = stageToUpdate.GetComponent<UpdateUI> ();
 				updateUI.UpdateDotUI ();
 				updateUI.UpdateGrid ();

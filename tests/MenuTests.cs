@@ -111,7 +111,7 @@ public class MenuTests {
 	}
 
 	[Fact]
-	public void BackFromTheLastCasesPageLogsNoError() {
+	public void BackFromTheLastCasesPageOrPastTheLastRiddlesPageLogsNoError() {
 		StartMenu();
 		Harness.Run("click " + CHAPTER + "0");
 		Harness.Wait(2f);
@@ -119,6 +119,14 @@ public class MenuTests {
 		Harness.Run("click " + MENU + "BackPanel/Panel/BtnBack");
 		Harness.Wait(2f);
 		Assert.Equal(5, DotsShown());
+
+		// A little past the third and last riddles page.
+		Harness.Run("click " + CHAPTER + "1");
+		Harness.Wait(2f);
+		Harness.Run("drag " + MENU + "RiddleView/ScrollView/RiddleGrid/StageGrid0/StageItem1/0_1 -1300 0");
+		Harness.Run("click " + MENU + "BackPanel/Panel/BtnBack");
+		Harness.Wait(2f);
+		Assert.True(Active(CHAPTER + "1"));
 		Harness.NoErrors();
 	}
 

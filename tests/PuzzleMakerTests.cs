@@ -136,6 +136,8 @@ public class PuzzleMakerTests {
 
 		Place("Block", "0_0");
 		Assert.True(Harness.Find(VARIANT + "Blocks").activeInHierarchy);
+		// By the left edge the popup's body moves right, in from the edge.
+		Assert.Equal(70f, Harness.Find(EDITOR + "PuzzleItemPanel(Clone)/Contents/BG").transform.localPosition.x);
 		Click(VARIANT + "Blocks/Block3");
 		Place("Available", "0_1");
 		Place("Available", "1_1");
@@ -201,6 +203,15 @@ public class PuzzleMakerTests {
 		SwipeBlock(BOARD, "right", "1,0");
 		Assert.Equal("Lamp should be moved first!", Harness.Text("GameUI/OkPopUpPanel(Clone)/LblDesc"));
 		Assert.Equal(0, GameManager.instance.usedDotCount);
+
+		// A second tap on ok while the message slides away does not answer it again.
+		System.IO.TextWriter console = Console.Out;
+		System.IO.StringWriter log = new System.IO.StringWriter();
+		Console.SetOut(log);
+		Harness.Run("click GameUI/OkPopUpPanel(Clone)/BtnOk");
+		Harness.Run("click GameUI/OkPopUpPanel(Clone)/BtnOk");
+		Console.SetOut(console);
+		Assert.Equal(2, log.ToString().Split("POP firstblock popup").Length);
 		Harness.NoErrors();
 	}
 

@@ -60,7 +60,6 @@ namespace UnityEngine
 	public sealed class Animator : Behaviour
 	{
 		public void SetBool(string name, bool value) { }
-		public void StopPlayback() { }
 	}
 
 	// Plays nothing; isPlaying is true from Play until Stop.
