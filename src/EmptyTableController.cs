@@ -13,13 +13,13 @@ public class EmptyTableController : MonoBehaviour {
 	static public GameObject ShowEmptyTable(GameObject parentObj, EmptyTableType type)
 	{
 		GameObject emptyTablePrefab = Resources.Load("Prefabs/GUI/EmptyTablePanel") as GameObject;
-		GameObject tablePrefab = Instantiate(emptyTablePrefab, Vector3.zero, Quaternion.identity) as GameObject;
-		tablePrefab.transform.parent = parentObj.transform;
-		tablePrefab.transform.localScale = Vector3.one;
-		tablePrefab.transform.localPosition = Vector3.zero;
-		EmptyTableController emptyTableController = tablePrefab.GetComponent<EmptyTableController>();
+		GameObject tablePanel = Instantiate(emptyTablePrefab, Vector3.zero, Quaternion.identity) as GameObject;
+		tablePanel.transform.parent = parentObj.transform;
+		tablePanel.transform.localScale = Vector3.one;
+		tablePanel.transform.localPosition = Vector3.zero;
+		EmptyTableController emptyTableController = tablePanel.GetComponent<EmptyTableController>();
 		emptyTableController.Show(type);
-		return tablePrefab;
+		return tablePanel;
 	}
 	
 	public void Show(EmptyTableType type)

@@ -36,13 +36,13 @@ public class LobbyPanelController : MonoBehaviour {
 		}
 		
 		GameObject go = Resources.Load("Prefabs/GUI/LobbyPanel") as GameObject;
-		GameObject goob = (GameObject) GameObject.Instantiate(go, Vector3.zero, Quaternion.identity) as GameObject;
-		goob.transform.parent = parentObj.transform;
-		goob.transform.localScale = Vector3.one;
+		GameObject panel = GameObject.Instantiate(go, Vector3.zero, Quaternion.identity) as GameObject;
+		panel.transform.parent = parentObj.transform;
+		panel.transform.localScale = Vector3.one;
 		
-		LobbyPanelController okPopUpPanelController = goob.GetComponent<LobbyPanelController>();
-		okPopUpPanelController.ShowPopUp(cb);
-		return goob;
+		LobbyPanelController controller = panel.GetComponent<LobbyPanelController>();
+		controller.ShowPopUp(cb);
+		return panel;
 	}
 
 	/// <summary>

@@ -20,15 +20,15 @@ public class OKPopPanelController : MonoBehaviour {
 		}
 		
 		GameObject go = Resources.Load("Prefabs/GUI/OkPopUpPanel") as GameObject;
-		GameObject goob = (GameObject) GameObject.Instantiate(go, Vector3.zero, Quaternion.identity) as GameObject;
-		goob.transform.parent = parentObj.transform;
-		goob.transform.localScale = Vector3.one;
+		GameObject popUp = GameObject.Instantiate(go, Vector3.zero, Quaternion.identity) as GameObject;
+		popUp.transform.parent = parentObj.transform;
+		popUp.transform.localScale = Vector3.one;
 		
-		OKPopPanelController okPopUpPanelController = goob.GetComponent<OKPopPanelController>();
+		OKPopPanelController okPopUpPanelController = popUp.GetComponent<OKPopPanelController>();
 		okPopUpPanelController.Initialize(cb, mode, modeType);
 		// Zero delay slides the panel in at once.
 		okPopUpPanelController.ShowPopUp (0f);
-		return goob;
+		return popUp;
 	}
 
 	public static GameObject CreatePopUp (string message,  Action<bool> cb, GameObject parentObj = null) {
@@ -37,16 +37,16 @@ public class OKPopPanelController : MonoBehaviour {
 		}
 		
 		GameObject go = Resources.Load("Prefabs/GUI/OkPopUpPanel") as GameObject;
-		GameObject goob = (GameObject) GameObject.Instantiate(go, Vector3.zero, Quaternion.identity) as GameObject;
-		goob.transform.parent = parentObj.transform;
-		goob.transform.localScale = Vector3.one;
+		GameObject popUp = GameObject.Instantiate(go, Vector3.zero, Quaternion.identity) as GameObject;
+		popUp.transform.parent = parentObj.transform;
+		popUp.transform.localScale = Vector3.one;
 
 		Debug.Log ("message:" + message);
 		
-		OKPopPanelController okPopUpPanelController = goob.GetComponent<OKPopPanelController>();
+		OKPopPanelController okPopUpPanelController = popUp.GetComponent<OKPopPanelController>();
 		okPopUpPanelController.Initialize(message, cb);
 		okPopUpPanelController.ShowPopUp (0f);
-		return goob;
+		return popUp;
 	}
 	
 	public void ShowPopUp (float delay) {

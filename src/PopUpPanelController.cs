@@ -26,14 +26,14 @@ public class PopUpPanelController : MonoBehaviour {
 		}
 		
 		GameObject go = Resources.Load("Prefabs/GUI/PopUpPanel") as GameObject;
-		GameObject goob = (GameObject) GameObject.Instantiate(go, Vector3.zero, Quaternion.identity) as GameObject;
-		goob.transform.parent = parentObj.transform;
-		goob.transform.localScale = Vector3.one;
+		GameObject popUp = GameObject.Instantiate(go, Vector3.zero, Quaternion.identity) as GameObject;
+		popUp.transform.parent = parentObj.transform;
+		popUp.transform.localScale = Vector3.one;
 		
-		PopUpPanelController popUpPanelController = goob.GetComponent<PopUpPanelController>();
+		PopUpPanelController popUpPanelController = popUp.GetComponent<PopUpPanelController>();
 		popUpPanelController.Initialize(cb, popupType, buttonType);
 		popUpPanelController.ShowPopUp ();
-		return goob;
+		return popUp;
 	}
 	
 	/// <summary>
