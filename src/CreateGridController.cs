@@ -141,28 +141,28 @@ public class CreateGridController : MonoBehaviour
 		// Saved puzzles are looked up by index and row count, and the board is always built square
 		// (rowNumber by rowNumber). A saved "item_list" shorter than gridList throws here.
 		Dictionary<string, object> details = (Dictionary<string, object>)SavedDataManager.SavedPuzzleWithIndex (puzzleIndex, rowNumber);
-		List<object> savedPuzzleList = (List<object>)details["item_list"];
+		List<object> savedItemList = (List<object>)details["item_list"];
 		for (int i = 0; i < gridList.Count; i++) 
 		{
-			List<object> puzzle = savedPuzzleList [i] as List<object>;
+			List<object> item = savedItemList [i] as List<object>;
 			
 			// Each saved entry is [cell kind number, direction number, dot count]; entries that
 			// map to GridChild.NULL leave the cell empty.
-			if (SavedDataManager.GridName(int.Parse(puzzle [0].ToString ())) != GridChild.NULL)
+			if (SavedDataManager.GridName(int.Parse(item [0].ToString ())) != GridChild.NULL)
 			{
-				Grid specGrid = gridList [i];				
+				Grid boardGrid = gridList [i];				
 
 				GameObject goc = Instantiate(Resources.Load("Prefabs/GUI/DraggableGridContainer",typeof(GameObject))) as GameObject;
-				goc.transform.parent = specGrid.transform;
+				goc.transform.parent = boardGrid.transform;
 				goc.transform.localPosition = Vector3.zero;
 				goc.transform.localScale = Vector3.one;
 
 				GameObject go = Instantiate(Resources.Load("Prefabs/Ingame/Grid",typeof(GameObject))) as GameObject;			
 				Grid grid = go.GetComponent<Grid>();
 				grid.Init();
-				grid.childName = SavedDataManager.GridName(int.Parse(puzzle [0].ToString()));
-				grid.arrowDirection = SavedDataManager.Direction(int.Parse(puzzle [1].ToString()));
-				grid.blockdotCount = int.Parse(puzzle [2].ToString());
+				grid.childName = SavedDataManager.GridName(int.Parse(item [0].ToString()));
+				grid.arrowDirection = SavedDataManager.Direction(int.Parse(item [1].ToString()));
+				grid.blockdotCount = int.Parse(item [2].ToString());
 				grid.CreateChild();
 				grid.enabled = false;
 
@@ -173,7 +173,7 @@ public class CreateGridController : MonoBehaviour
 
 				// The board cell copies kind, dots and direction from the new piece before the
 				// piece is attached to it.
-				SetNewGridDetails(specGrid,grid);
+				SetNewGridDetails(boardGrid,grid);
 
 				goc.GetComponent<PuzzleDragDropItem>().AddGridToBoard(grid);
 
@@ -229,7 +229,7 @@ public class CreateGridController : MonoBehaviour
 			// dropped piece replaces it.
 			if(selectedObject.transform.childCount > 0)
 			{
-				Debug.Log(selectedObject.gameObject.name);
+				Debug.Log(selectedObject.name);
 				NGUITools.Destroy(selectedObject.transform.GetChild(0).gameObject);
 			}			
 			item.transform.parent = selectedObject.transform;
@@ -318,11 +318,11 @@ public class CreateGridController : MonoBehaviour
 
 		foreach (Grid grid in gridList)
 		{
-			List<object> puzzle = new List<object>();
-			puzzle.Add(SavedDataManager.GridNameNumber(grid.childName));
-			puzzle.Add(SavedDataManager.DirectionNumber(grid.arrowDirection));
-			puzzle.Add(grid.blockdotCount);
-			itemList.Add (puzzle);
+			List<object> item = new List<object>();
+			item.Add(SavedDataManager.GridNameNumber(grid.childName));
+			item.Add(SavedDataManager.DirectionNumber(grid.arrowDirection));
+			item.Add(grid.blockdotCount);
+			itemList.Add (item);
 			CountItem(grid.childName);
 		}
 
@@ -433,11 +433,11 @@ public class CreateGridController : MonoBehaviour
 		CreateData();
 	}
 
-	public void UpdateLabelCount(Grid name)
+	public void UpdateLabelCount(Grid grid)
 	{
 		CreatePuzzleState createPuzzleState = CreatePuzzleState.instance;
 		
-		switch (name.childName)
+		switch (grid.childName)
 		{
 		// Open cell kinds add one to the available count. Obstacles and designated cells add one
 		// dot. Blocks and partners add their own dot count. Empty cells add their count too, which
@@ -455,10 +455,10 @@ public class CreateGridController : MonoBehaviour
 		case GridChild.PARTNER_OPP:
 		case GridChild.PARTNER_SAME:
 		case GridChild.FIRST_BLOCK:
-			createPuzzleState.UpdateDotCount(name.blockdotCount);
+			createPuzzleState.UpdateDotCount(grid.blockdotCount);
 			break;
 		case GridChild.NULL:
-			createPuzzleState.UpdateDotCount(name.blockdotCount);
+			createPuzzleState.UpdateDotCount(grid.blockdotCount);
 			break;
 		default:
 			break;

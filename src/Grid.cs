@@ -329,41 +329,41 @@ public class Grid : MonoBehaviour {
 		blockObject.SetActive (true);
 	}
 	
-	void CreatePartnerBlock(string dir)
+	void CreatePartnerBlock(string partnerKind)
 	{
 		if(transform.childCount > 0)
 			DestroyChild();
 
 		GameObject partnerBlockObject;
 
-		string tempPath = "Prefabs/Ingame/Normal/Partner" + dir;
+		string path = "Prefabs/Ingame/Normal/Partner" + partnerKind;
 
 		// Same rule as CreateBlock: "PartnerSame" with count 2 loads "PartnerSame2", and
 		// out-of-range counts use 1.
 		switch(blockdotCount)
 		{
 			case 1:
-				tempPath += "1";
+				path += "1";
 				break;
 			case 2:
-				tempPath += "2";
+				path += "2";
 				break;
 			case 3:
-				tempPath += "3";
+				path += "3";
 				break;
 			case 4:
-				tempPath += "4";
+				path += "4";
 				break;
 			case 5:
-				tempPath += "5";
+				path += "5";
 				break;
 			default:
-				tempPath += "1";
+				path += "1";
 				break;
 				
 		}
 		
-		partnerBlockObject = Instantiate(Resources.Load(tempPath, typeof(GameObject))) as GameObject;
+		partnerBlockObject = Instantiate(Resources.Load(path, typeof(GameObject))) as GameObject;
 		partnerBlockObject.SetActive (true);
 		partnerBlockObject.transform.parent = transform;
 		partnerBlockObject.transform.localPosition = Vector3.zero;
@@ -435,15 +435,15 @@ public class Grid : MonoBehaviour {
 	{
 		DestroyChild();
 
-		GameObject arrowObject = Instantiate(Resources.Load("Prefabs/Ingame/" + name, typeof(GameObject))) as GameObject;
+		GameObject prefabObject = Instantiate(Resources.Load("Prefabs/Ingame/" + name, typeof(GameObject))) as GameObject;
 
-		arrowObject.transform.parent = transform;
-		arrowObject.transform.localScale = Vector3.one;
+		prefabObject.transform.parent = transform;
+		prefabObject.transform.localScale = Vector3.one;
 		// A name cannot contain both "Arrow" and "Shadow", so this condition is always true and
 		// every prefab is centred.
 		if(!name.Contains("Arrow") || !name.Contains("Shadow"))
-			arrowObject.transform.localPosition = Vector3.zero;
-		arrowObject.SetActive(true);
+			prefabObject.transform.localPosition = Vector3.zero;
+		prefabObject.SetActive(true);
 		
 	}
 

@@ -40,7 +40,7 @@ public class GridMaker : MonoBehaviour {
 	
 	public List<GridChild> newObjecttoLoad = new List<GridChild>();
 
-	int loopCount;
+	int childIndex;
 
 	StageMaker _stageMaker;
 
@@ -102,18 +102,18 @@ public class GridMaker : MonoBehaviour {
 		allGrid.Clear();
 		totalBlockCount = 0;
 		GameManager.instance.dotCount = 0;
-		loopCount = 0;
+		childIndex = 0;
 		for (int i = 0; i < rowCount ; i++)
 		{
 			for (int ii = 0; ii < columnCount; ii++)
 			{
-				Grid grid = transform.GetChild(loopCount).GetComponent<Grid>();
+				Grid grid = transform.GetChild(childIndex).GetComponent<Grid>();
 				grid.rowIndex = i;
 				grid.columnIndex = ii;
 				gridArray[i,ii]= grid;
 				grid.gameObject.name = "Grid(" + i + "," + ii + ")";
 
-				loopCount ++;
+				childIndex ++;
 
 
 				switch(grid.childName)
@@ -286,7 +286,7 @@ public class GridMaker : MonoBehaviour {
 
 		if(gridData == null)return;
 		
-		loopCount = 0;
+		childIndex = 0;
 		
 		// item_list must hold at least row × column entries in row-major order; each entry is
 		// [kind, direction, dot count].
@@ -301,43 +301,43 @@ public class GridMaker : MonoBehaviour {
 		List<object> itemList = (List<object>)gridData["item_list"];
 		/*=======================MOVEMENT================GRID===================*/
 		
-		float tempX = (- ((120)* (columnCount-1)))/2;
-		float tempY = (120)* rowCount/2;
+		float xPosition = (- ((120)* (columnCount-1)))/2;
+		float yPosition = (120)* rowCount/2;
 		int itemCount = 0;
 		for (int i = 0; i < rowCount ; i++)
 		{
 			for( int ii = 0; ii < columnCount; ii++)
 			{
-				GameObject gridPrefab = Instantiate(Resources.Load("Prefabs/Ingame/Grid", typeof(GameObject))) as GameObject;
+				GameObject gridObject = Instantiate(Resources.Load("Prefabs/Ingame/Grid", typeof(GameObject))) as GameObject;
 				
-				gridPrefab.transform.parent = transform;
+				gridObject.transform.parent = transform;
 				
-				gridPrefab.transform.localPosition = new Vector3(tempX, tempY);
-				gridPrefab.transform.localScale = Vector3.one;
-				gridPrefab.SetActive(true);
+				gridObject.transform.localPosition = new Vector3(xPosition, yPosition);
+				gridObject.transform.localScale = Vector3.one;
+				gridObject.SetActive(true);
 				//MAKE BOX 100
-				gridPrefab.GetComponent<UISprite>().width = 100;
+				gridObject.GetComponent<UISprite>().width = 100;
 
-				tempX += (120);
+				xPosition += (120);
 
 				//GridChild
 				List<object> item = itemList[itemCount] as List<object>;
 				
-				Grid grids = gridPrefab.GetComponent<Grid>();
+				Grid grid = gridObject.GetComponent<Grid>();
 				// Init runs before childName is set from data, so it sees the fresh prefab, and
 				// CreateChild then builds the real content.
-				grids.Init();
-				grids.childName = SavedDataManager.GridName(int.Parse(item[0].ToString()));
-				grids.arrowDirection = SavedDataManager.Direction(int.Parse(item[1].ToString()));
-				grids.blockdotCount = int.Parse(item[2].ToString());
-				grids.CreateChild();
+				grid.Init();
+				grid.childName = SavedDataManager.GridName(int.Parse(item[0].ToString()));
+				grid.arrowDirection = SavedDataManager.Direction(int.Parse(item[1].ToString()));
+				grid.blockdotCount = int.Parse(item[2].ToString());
+				grid.CreateChild();
 				
 				itemCount++;
 				
 			}
 			
-			tempY -= (120);
-			tempX = (- ((120)* (columnCount-1)))/2;
+			yPosition -= (120);
+			xPosition = (- ((120)* (columnCount-1)))/2;
 		}
 		
 		

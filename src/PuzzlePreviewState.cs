@@ -33,7 +33,7 @@ public class PuzzlePreviewState : BasicGameState
 		_myView = view as PuzzlePreviewView;
 
 		// add global event listeners
-		this.AddGlobalEventListener("EVENT_PUZZLE_SOLVED", PuzzleSovedHandler);
+		this.AddGlobalEventListener("EVENT_PUZZLE_SOLVED", PuzzleSolvedHandler);
 		this.AddGlobalEventListener("PUZZLE_PREVIEW_RESET_SCREEN", ResetScreenHandler);
 
 		Init();
@@ -103,8 +103,7 @@ public class PuzzlePreviewState : BasicGameState
 		_gManager = GameManager.instance;
 		_gManager.SetBlur(false);
 
-		// Init runs again for each next puzzle, so the list is cleared first. Without that it
-		// would grow by six stars every time.
+		// Init runs again for each next puzzle, so the list is cleared first.
 		starList.Clear();
 		starList.AddRange(_myView.Stars);
 		
@@ -137,7 +136,7 @@ public class PuzzlePreviewState : BasicGameState
 		static_audiomanager.getInstance.PlayBtnSound();
 		// Unsubscribed so a solve during editing does not start AnimateWin here.
 		// ResetScreenHandler subscribes it again.
-		this.RemoveGlobalEventListener("EVENT_PUZZLE_SOLVED", PuzzleSovedHandler);
+		this.RemoveGlobalEventListener("EVENT_PUZZLE_SOLVED", PuzzleSolvedHandler);
 		_gManager.FadeIn(0.5f);
 		
 		_gManager.ClearUsedBlocks();
@@ -177,7 +176,7 @@ public class PuzzlePreviewState : BasicGameState
 		PopUpPanelController.CreatePopUp(PopUpsResult, PopUpType.Type_DeletePuzzle, ButtonType.ButtonType_Options);
 	}
 
-	private void PuzzleSovedHandler(EventObject eventObject)
+	private void PuzzleSolvedHandler(EventObject eventObject)
 	{
 		StartCoroutine(AnimateWin());
 
@@ -186,7 +185,7 @@ public class PuzzlePreviewState : BasicGameState
 
 	private void ResetScreenHandler(EventObject eventObject)
 	{
-		this.AddGlobalEventListener("EVENT_PUZZLE_SOLVED", PuzzleSovedHandler);
+		this.AddGlobalEventListener("EVENT_PUZZLE_SOLVED", PuzzleSolvedHandler);
 		_myView.CreateGrid();
 	}
 

@@ -12,7 +12,7 @@ public class UpdateUI : MonoBehaviour
 		Transform gridTransform;
 		Transform blockTransform;
 
-		int dotSpriteIndex;
+		int blockDotCount;
 
 		private string cachedDotSprite;
 		private string lineRendererType;
@@ -103,7 +103,7 @@ public class UpdateUI : MonoBehaviour
 								Grid gridComp = gridTransform.GetComponent<Grid> ();
 
 								blockTransform = gridTransform.GetChild (0);
-								dotSpriteIndex = gridComp.blockdotCount;
+								blockDotCount = gridComp.blockdotCount;
 					
 					
 								UISprite bgSpriteComp = blockTransform.GetComponent<UISprite> ();
@@ -208,14 +208,13 @@ public class UpdateUI : MonoBehaviour
 																bgSpriteComp.spriteName = DotTypeSpriteBlank.DotDesignated.ToString () + "Blank";
 														} else if (bgSpriteComp.name.Contains ("Block")) {
 
-																string[] dotNormalString = System.Enum.GetNames (typeof(DotTypeSprite));
 																// The number comes from the block's name. For
 																// example, "Block3(Clone)" becomes "3", which gives
 																// "DotNormal3" and "DotNormal3Blank". Any other
 																// leftover text ends up in the sprite name as well.
-																string name = bgSpriteComp.name.Replace ("Block", string.Empty);
-																name = name.Replace ("(Clone)", string.Empty);
-																gridSpriteComp.spriteName = "DotNormal" + name.ToString ();
+																string blockNumber = bgSpriteComp.name.Replace ("Block", string.Empty);
+																blockNumber = blockNumber.Replace ("(Clone)", string.Empty);
+																gridSpriteComp.spriteName = "DotNormal" + blockNumber;
 																bgSpriteComp.spriteName = gridSpriteComp.spriteName + "Blank";
 					
 														}
@@ -273,13 +272,13 @@ public class UpdateUI : MonoBehaviour
 										//update line renderer colors
 										if (blockTransform.GetChild (j).name.Contains ("Line")) {
 				
-												UISprite dotSpriteComp = blockTransform.GetComponent<UISprite> ();
+												UISprite blockSpriteComp = blockTransform.GetComponent<UISprite> ();
   
 												// The material name is derived from the block's
 												// sprite. For example, "DotSameBlank" becomes
 												// "Materials/DotSameLine". When the sprite has no
 												// "Blank" suffix the name passes through unchanged.
-												string gridColor = dotSpriteComp.spriteName.Replace ("Blank", "Line");
+												string gridColor = blockSpriteComp.spriteName.Replace ("Blank", "Line");
 
 
 												LineRenderer lineRendererComp = blockTransform.GetChild (j).GetComponent<LineRenderer> ();
@@ -362,11 +361,11 @@ public class UpdateUI : MonoBehaviour
 								DestroyImmediate (bgSpriteComp);
 					
 								//dotcontent
-								GridContent cubeScript = gridSprite.GetComponent<GridContent> ();
+								GridContent childContent = gridSprite.GetComponent<GridContent> ();
 
 
-								if (cubeScript) {
-										Debug.Log (cubeScript.gridContent);
+								if (childContent) {
+										Debug.Log (childContent.gridContent);
 								}
 
 								if (gridComp.childName == GridChild.AVAILABLE) {
