@@ -341,7 +341,7 @@ public class DotController : MonoBehaviour {
 		}
 	}
 
-	public void ResetBool()
+	public void ResetMoveFlags()
 	{
 		hasMoved = false;
 		isMoving = false;

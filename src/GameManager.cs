@@ -96,9 +96,9 @@ public class GameManager : MonoBehaviour {
 	public void LoadStage(int stage){
 		// Builds the Resources path as mode/stageMode/mode_stageMode_stage, e.g. QUOTES, stage
 		// mode 1, stage 4 gives "QUOTES/1/QUOTES_1_4".
-		string mode = gameMode.ToString()+"/"+currentStageMode.ToString()+"/"+gameMode.ToString()+"_"+currentStageMode.ToString()+"_"+stage.ToString();
-		Debug.Log(STAGE_PATH + mode);
-		this.loadedStage = Instantiate(Resources.Load(STAGE_PATH + mode, typeof(GameObject))) as GameObject;
+		string stagePath = gameMode.ToString()+"/"+currentStageMode.ToString()+"/"+gameMode.ToString()+"_"+currentStageMode.ToString()+"_"+stage.ToString();
+		Debug.Log(STAGE_PATH + stagePath);
+		this.loadedStage = Instantiate(Resources.Load(STAGE_PATH + stagePath, typeof(GameObject))) as GameObject;
 		// Parenting, reset and the controller lookup run only when the instantiated prefab is
 		// non-null.
 		if (loadedStage != null){
@@ -121,7 +121,6 @@ public class GameManager : MonoBehaviour {
 		if (usedBlockList.Count > 1){
 			// The index is taken from LastIndexOf because the same dot can appear in the list more
 			// than once.
-			UISprite prevSprite = usedBlockList[usedBlockList.LastIndexOf(go) - 1].GetComponent<UISprite>();
 			BoxCollider prevCollider = usedBlockList[usedBlockList.LastIndexOf(go) - 1].GetComponent<BoxCollider>();
 			usedBlockList[usedBlockList.LastIndexOf(go) - 1].GetComponent<DotController>().SetActiveUndo(false);
 			prevCollider.enabled = false;
@@ -208,12 +207,12 @@ public class GameManager : MonoBehaviour {
 			// Partner controllers are reset here only once their stage has loaded, unlike in
 			// DisableLines, which resets them all.
 			if (gm.partnerSameController[i].stageLoaded){
-				gm.partnerSameController[i].ResetBool();
+				gm.partnerSameController[i].ResetMoveFlags();
 			}
 		}
 		for (int i = 0; i < gm.partnerOppController.Count; i++){
 			if (gm.partnerOppController[i].stageLoaded){
-				gm.partnerOppController[i].ResetBool();
+				gm.partnerOppController[i].ResetMoveFlags();
 			}
 		}
 		// Both lists are cleared after the loops, since the first loop walks playerBlocks to reset
@@ -234,11 +233,11 @@ public class GameManager : MonoBehaviour {
 		}
 
 		for (int i = 0; i < gm.partnerSameController.Count; i++){
-			gm.partnerSameController[i].ResetBool();
+			gm.partnerSameController[i].ResetMoveFlags();
 		}
 
 		for (int i = 0; i < gm.partnerOppController.Count; i++){
-			gm.partnerOppController[i].ResetBool();
+			gm.partnerOppController[i].ResetMoveFlags();
 		}
 	}
 
@@ -248,17 +247,15 @@ public class GameManager : MonoBehaviour {
 
 	public void SetSFXCount(int loopSFXCount){
 		// Spreads the loop count over the dots, then clamps to at least 1 and at most the dot
-		// count; e.g. 20 loops over 8 dots gives 3 (2.5 rounds to the even value 2), and 20 over 3
+		// count; e.g. 20 loops over 8 dots gives 2 (2.5 rounds to the even value), and 20 over 3
 		// dots is capped at 3.
 		SFXplayCount = Mathf.RoundToInt(loopSFXCount / dotCount);
 		SFXplayCount = Mathf.Clamp(SFXplayCount, 1, (int)dotCount);
 	}
 
-	public int SetSuspectCount(){
+	public int GetSuspectCount(){
 		// A third of the dot count, kept between 3 and 4; e.g. 6 dots gives 2, raised to 3, and 15
 		// dots gives 5, capped at 4.
-		int num = Mathf.FloorToInt(dotCount / 3);
-		num = Mathf.Clamp(num, 3, 4);
-		return num;
+		return Mathf.Clamp(Mathf.FloorToInt(dotCount / 3), 3, 4);
 	}
 }

@@ -86,7 +86,7 @@ public class InGameState : BasicGameState {
 		resetCounter = 0;
 
 		if(_gManager.gameMode == GameMode.QUOTES) 
-			_clueManager.GetRandomSuspect(_gManager.SetSuspectCount());
+			_clueManager.GetRandomSuspect(_gManager.GetSuspectCount());
 
 		_ingameView.TapCollider.SetActive(false);
 		stageToActivate = _gManager.loadedStage;
@@ -625,7 +625,7 @@ public class InGameState : BasicGameState {
             ClueManager.instance.UnpinAllClues();
 		
 		// With four suspects the suspect panel is raised to fit on the end screen.
-		if (_gManager.SetSuspectCount() == 4) {
+		if (_gManager.GetSuspectCount() == 4) {
 			_ingameView.suspectPanel.transform.localPosition = new Vector3 (0, 50);
 		}
 
@@ -649,7 +649,7 @@ public class InGameState : BasicGameState {
 			// stage just cleared and currentStage + 2 is the next one. For example, currentStage 4
 			// saves stage 5 as cleared and unlocks stage 6.
 			SavedDataManager.UnlockNextStage(_gManager.gameMode,_gManager.currentStageMode, _gManager.currentStage + 2);
-			SavedDataManager.instance.SavedClearStages(_gManager.gameMode,_gManager.currentStageMode ,_gManager.currentStage + 1);
+			SavedDataManager.instance.SaveClearStages(_gManager.gameMode,_gManager.currentStageMode ,_gManager.currentStage + 1);
 			_ingameView.LblMurderer.gameObject.SetActive(false);
 			StartCoroutine("RiddleResult");
         }			
@@ -694,7 +694,7 @@ public class InGameState : BasicGameState {
 		if(suspect.name == ClueManager.instance.murderer)
         {
 		SavedDataManager.UnlockNextStage(_gManager.gameMode, _gManager.currentStageMode, _gManager.currentStage + 2);
-		SavedDataManager.instance.SavedClearStages(_gManager.gameMode, _gManager.currentStageMode, _gManager.currentStage + 1);
+		SavedDataManager.instance.SaveClearStages(_gManager.gameMode, _gManager.currentStageMode, _gManager.currentStage + 1);
 			ShowTextResult(true);
 			_audio.InterpolateBgmVolume(0f,0.5f);
 			_audio.PlayIngameSFX(0.1f);

@@ -95,7 +95,7 @@ public class MyPuzzleInGameState : BasicGameState {
 			return;
 		}
 		if (_gManager.gameMode == GameMode.RANDOM) {
-			SavedDataManager.SetNewReceived(_gManager.currentStage);
+			SavedDataManager.ClearNewReceived(_gManager.currentStage);
 		}
 		_myView.StoryBG.SetActive(false);
 		_myView.GetChild(LBL_RESULT).SetActive(false);

@@ -36,7 +36,7 @@ public class SavedDataManager : MonoBehaviour {
 		return data.getBoolData(mode + "_" + page + "_" + stage);
 	}
 
-	public void SavedClearStages(GameMode mode, int page, int stage) {
+	public void SaveClearStages(GameMode mode, int page, int stage) {
 		SaveBool(mode + "_" + page + "_" + stage, true);
 	}
 
@@ -282,7 +282,7 @@ public class SavedDataManager : MonoBehaviour {
 		return data.getBoolData("RECEIVED_NEW_" + index);
 	}
 
-	public static void SetNewReceived(int index) {
+	public static void ClearNewReceived(int index) {
 		data.setBoolData("RECEIVED_NEW_" + index, false);
 		data.saveData();
 	}

@@ -247,7 +247,7 @@ public class StageSelectState : BasicGameState
 
         if(_gManager.gameMode == GameMode.RANDOM)
         {
-            SavedDataManager.SetNewReceived(_gManager.currentStage);
+            SavedDataManager.ClearNewReceived(_gManager.currentStage);
         }
 			
         // Received and own puzzles skip the lock check. Other modes start only if the stage is
@@ -649,7 +649,7 @@ public class StageSelectState : BasicGameState
                 stageItemController.RemovedLock(stage); 
             }
 
-            // The new-mark is cleared by the zero-based stage index, matching SetNewReceived.
+            // The new-mark is cleared by the zero-based stage index, matching ClearNewReceived.
             if(SavedDataManager.instance.CheckNewReceivedPuzzle(stage-1) == false) { stageItemController.EnableNewMark(false); }
         }
     }

@@ -166,7 +166,7 @@ public class MenuTests {
 	[Fact]
 	public void DataAsksThenErasesAndStartsAgainOrChangesNothing() {
 		StartMenu();
-		SavedDataManager.instance.SavedClearStages(GameMode.QUOTES, 0, 1);
+		SavedDataManager.instance.SaveClearStages(GameMode.QUOTES, 0, 1);
 		Harness.Run("click " + MENU + "BtnSettings");
 		Harness.Wait(1f);
 
@@ -199,7 +199,7 @@ public class MenuTests {
 
 		// As a won stage leaves them.
 		SavedDataManager.UnlockNextStage(GameMode.QUOTES, 0, 2);
-		SavedDataManager.instance.SavedClearStages(GameMode.QUOTES, 0, 1);
+		SavedDataManager.instance.SaveClearStages(GameMode.QUOTES, 0, 1);
 
 		// A state pushed on the menu hides it; popping it shows the menu again (its OnEnable runs).
 		Game.instance.PushState(GameStateType.GAME_OVER);

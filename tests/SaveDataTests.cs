@@ -79,7 +79,7 @@ public class SaveDataTests {
 		int[,] suspects = { { 6, 3 }, { 15, 4 }, { 11, 3 }, { 12, 4 }, { 0, 3 } };
 		for (int i = 0; i < suspects.GetLength(0); i++) {
 			gm.dotCount = suspects[i, 0];
-			Assert.Equal(suspects[i, 1], gm.SetSuspectCount());
+			Assert.Equal(suspects[i, 1], gm.GetSuspectCount());
 		}
 		Harness.NoErrors();
 	}

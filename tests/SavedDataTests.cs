@@ -36,7 +36,7 @@ public class SavedDataTests {
 		sdm.SaveSFXStatus(false);
 		sdm.SaveBGMStatus(false);
 		sdm.SaveNewObject("ARROW", true);
-		sdm.SavedClearStages(GameMode.QUOTES, 0, 1);
+		sdm.SaveClearStages(GameMode.QUOTES, 0, 1);
 		SavedDataManager.UnlockNextStage(GameMode.QUOTES, 0, 2);
 		SavedDataManager.SavePuzzle(Puzzle(3, 1), 3);
 		SavedDataManager.SaveReceivedPuzzleData(Puzzle(3, 1));
