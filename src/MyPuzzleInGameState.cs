@@ -22,8 +22,7 @@ public class MyPuzzleInGameState : BasicGameState {
 		_myView.onClickBack += OnClickBack;
 		_myView.onClickUndo += OnClickUndo;
 		_myView.onClickNext += OnClickNext;
-		// The view wires its share button to onClickSkip.
-		_myView.onClickSkip += OnClickShare;
+		_myView.onClickShare += OnClickShare;
 		this.AddGlobalEventListener(MyPuzzleEvents.EVENT_SHOW_WIN, ShowWinHandler);
 
 		StartCoroutine(LoadPuzzle());

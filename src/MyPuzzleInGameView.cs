@@ -28,14 +28,14 @@ public class MyPuzzleInGameView : BasicView
 	// callback functions, this part of code is just variables to subscribe method!
     public UIEventListener.VoidDelegate onClickBack = null;
     public UIEventListener.VoidDelegate onClickUndo = null;
-    public UIEventListener.VoidDelegate onClickSkip = null;
+    public UIEventListener.VoidDelegate onClickShare = null;
     public UIEventListener.VoidDelegate onClickNext = null;
 
     #region Buttons
 
     private GameObject _btnUndo;
     private GameObject _btnBack;
-    private GameObject _btnSkip;
+    private GameObject _btnFBShare;
     private GameObject _btnNext;
     #endregion
     private Dot _dots;
@@ -59,9 +59,7 @@ public class MyPuzzleInGameView : BasicView
         // subscribed delegate is ignored.
         UIEventListener.Get(BtnBack).onClick     += OnClickBack;
         UIEventListener.Get(BtnUndo).onClick     += OnClickUndo;
-        // The share button is wired to OnClickSkip, so whatever subscribes to onClickSkip receives
-        // share clicks.
-        UIEventListener.Get(BtnFBShare).onClick += OnClickSkip;
+        UIEventListener.Get(BtnFBShare).onClick += OnClickShare;
         UIEventListener.Get(BtnNext).onClick += OnClickNext;
     }
 
@@ -82,10 +80,9 @@ public class MyPuzzleInGameView : BasicView
         }}
     public GameObject BtnFBShare
     {get{
-            // The share button is cached in _btnSkip, matching the onClickSkip wiring.
-            if (_btnSkip == null)
-                _btnSkip = GetChild(BTN_SHARE);
-            return _btnSkip;
+            if (_btnFBShare == null)
+                _btnFBShare = GetChild(BTN_SHARE);
+            return _btnFBShare;
         }}
     public GameObject BtnNext
     {get{
@@ -166,7 +163,7 @@ public class MyPuzzleInGameView : BasicView
     }
     #endregion
 
-    ///////////////////////////////// I - Callback methods /////////////////////////////////
+    ///////////////////////////////// Callback methods /////////////////////////////////
     private void OnClickBack(GameObject go) 
 	{
 		if (onClickBack != null)
@@ -178,10 +175,10 @@ public class MyPuzzleInGameView : BasicView
 		if (onClickUndo != null)
 			onClickUndo(go);
 	}
-    private void OnClickSkip(GameObject go)
+    private void OnClickShare(GameObject go)
     {
-        if (onClickSkip != null)
-            onClickSkip(go);
+        if (onClickShare != null)
+            onClickShare(go);
     }
     private void OnClickNext(GameObject go)
     {

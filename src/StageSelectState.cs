@@ -372,8 +372,8 @@ public class StageSelectState : BasicGameState
 
     private IEnumerator ShowSettings()
     {
-        _stageSelectView.onClickMusic += OnClickSFX;
-        _stageSelectView.onClickSounds += OnClickBGM;
+        _stageSelectView.onClickSFX += OnClickSFX;
+        _stageSelectView.onClickBGM += OnClickBGM;
         _stageSelectView.onClickData += OnClickData;
 
         Debug.Log("animate settings");
@@ -398,8 +398,8 @@ public class StageSelectState : BasicGameState
         // Stops the 5-second auto-hide, so a manual hide is not followed by a second one.
         StopCoroutine("ShowSettings");
 
-        _stageSelectView.onClickMusic -= OnClickSFX;
-        _stageSelectView.onClickSounds -= OnClickBGM;
+        _stageSelectView.onClickSFX -= OnClickSFX;
+        _stageSelectView.onClickBGM -= OnClickBGM;
         _stageSelectView.onClickData -= OnClickData;
         _stageSelectView.onClickSettings -= OnClickSettings;
 

@@ -39,10 +39,10 @@ public class StageSelectView : BasicView {
 	public UIEventListener.VoidDelegate onClickFind;
 	public UIEventListener.VoidDelegate onClickLoadStage;
 	public UIEventListener.VoidDelegate onClickMultiplayer;
-	public UIEventListener.VoidDelegate onClickMusic;
+	public UIEventListener.VoidDelegate onClickSFX;
 	public UIEventListener.VoidDelegate onClickPlay;
 	public UIEventListener.VoidDelegate onClickSettings;
-	public UIEventListener.VoidDelegate onClickSounds;
+	public UIEventListener.VoidDelegate onClickBGM;
 
 	public List<GameObject> ItemList = new List<GameObject>();
 	/// <summary>
@@ -62,8 +62,8 @@ public class StageSelectView : BasicView {
 		UIEventListener.Get(GetChild(BTN_MULTIPLAYER)).onClick += OnClickMultiplayer;
 		UIEventListener.Get(GetChild(BTN_BACK)).onClick += OnClickBack;
 		UIEventListener.Get(BtnSettings).onClick += OnClickSettings;
-		UIEventListener.Get(BtnSFX).onClick += OnClickMusic;
-		UIEventListener.Get(BtnBgm).onClick += OnClickSounds;
+		UIEventListener.Get(BtnSFX).onClick += OnClickSFX;
+		UIEventListener.Get(BtnBgm).onClick += OnClickBGM;
 		UIEventListener.Get(BtnData).onClick += OnClickData;
 		UIEventListener.Get(FindButton).onClick += OnClickFind;
 	}
@@ -94,15 +94,15 @@ public class StageSelectView : BasicView {
 		}
 	}
 
-	private void OnClickMusic(GameObject go) {
-		if (onClickMusic != null) {
-			onClickMusic(go);
+	private void OnClickSFX(GameObject go) {
+		if (onClickSFX != null) {
+			onClickSFX(go);
 		}
 	}
 
-	private void OnClickSounds(GameObject go) {
-		if (onClickSounds != null) {
-			onClickSounds(go);
+	private void OnClickBGM(GameObject go) {
+		if (onClickBGM != null) {
+			onClickBGM(go);
 		}
 	}
 
