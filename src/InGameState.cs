@@ -11,7 +11,7 @@ public class InGameState : BasicGameState {
     private GameManager _gManager;
     private CsvManager _csvManager;
     private ClueManager _clueManager;
-    private GameObject stageToActivate;
+    private GameObject loadedStage;
     private int resetCounter;
     private static_audiomanager _audio;	
 
@@ -89,7 +89,7 @@ public class InGameState : BasicGameState {
 			_clueManager.GetRandomSuspect(_gManager.GetSuspectCount());
 
 		_ingameView.TapCollider.SetActive(false);
-		stageToActivate = _gManager.loadedStage;
+		loadedStage = _gManager.loadedStage;
 
 		CheckNewObject();
 
@@ -165,26 +165,25 @@ public class InGameState : BasicGameState {
 
 		// Undo only acts when the player has moved blocks. It is refused while the manager or any
 		// block is still moving, so a move is never undone halfway.
-		if(stageToActivate.transform.GetChild(0).gameObject.GetComponent<GridMaker>().playerBlocks.Count > 0)
+		if(loadedStage.transform.GetChild(0).gameObject.GetComponent<GridMaker>().playerBlocks.Count > 0)
 		{
-			List<DotController> bc = new List<DotController>();
+			List<DotController> blocks = new List<DotController>();
 			// A copy of playerBlocks is checked, so UndoAllMoves may change the original list
 			// freely.
-			bc.AddRange(stageToActivate.transform.GetChild(0).gameObject.GetComponent<GridMaker>().playerBlocks);
+			blocks.AddRange(loadedStage.transform.GetChild(0).gameObject.GetComponent<GridMaker>().playerBlocks);
 
-			for (int i = 0; i < bc.Count; i++) {
-				if(bc[i].isMoving) 
+			for (int i = 0; i < blocks.Count; i++) {
+				if(blocks[i].isMoving) 
 					return;
 			} 
 
-			_gManager.UndoAllMoves(stageToActivate.transform.GetChild(0).gameObject.GetComponent<GridMaker>());
+			_gManager.UndoAllMoves(loadedStage.transform.GetChild(0).gameObject.GetComponent<GridMaker>());
 
-			// Every fifth undo shows an ad and restarts the count. closethis ignores the ad
-			// result.
+			// Every fifth undo shows an ad and restarts the count; the ad's result is ignored.
 			resetCounter++;
 			if(resetCounter == 5)
 			{
-				SocialGameManager.instance.ShowAds(closethis);
+				SocialGameManager.instance.ShowAds(IgnoreAdResult);
 				resetCounter = 0;
 			}
 		}
@@ -203,7 +202,7 @@ public class InGameState : BasicGameState {
 		// currentStage has already been incremented, so the ad shows after every tenth stage
 		// advance, e.g. when leaving the tenth stage (index 9 becomes 10).
 		if(_gManager.currentStage % 10 == 0) 
-			SocialGameManager.instance.ShowAds(closethis);
+			SocialGameManager.instance.ShowAds(IgnoreAdResult);
 
 		if(_gManager.gameMode == GameMode.QUOTES)
 		{
@@ -277,7 +276,7 @@ public class InGameState : BasicGameState {
 		// Unlike OnClickNext, the counter is not incremented here, so index 0 is excluded to avoid
 		// an ad on the very first stage.
 		if(_gManager.currentStage % 10 == 0 && _gManager.currentStage != 0) 
-			SocialGameManager.instance.ShowAds(closethis);
+			SocialGameManager.instance.ShowAds(IgnoreAdResult);
 
 		Invoke("InitInstance",0.5f);
 
@@ -319,7 +318,7 @@ public class InGameState : BasicGameState {
 		_ingameView.PanelTop.SetActive(false);
 		_ingameView.PanelBottom.SetActive(false);
 		_gManager.FadeOut();
-		// Only the first intro is shown here. introObj is never cleared in this class.
+		// Only the first intro is shown here.
 		introObj[0].SetActive(true);
 	}
 	#endregion
@@ -537,7 +536,7 @@ public class InGameState : BasicGameState {
 		_ingameView.onClickNextIntro += OnClickNextIntro;
 		TweenAlpha.Begin(_ingameView.BtnNextIntro,0.3f,1);
 
-		iTween.ScaleFrom(_ingameView.BtnNextIntro.gameObject, iTween.Hash(
+		iTween.ScaleFrom(_ingameView.BtnNextIntro, iTween.Hash(
 			"scale", new Vector3(.8f, 0.8f, 0.8f),
 			"time", .5f,
 			"islocal", true,
@@ -676,8 +675,8 @@ public class InGameState : BasicGameState {
 	public IEnumerator TrialResult() {
 		Suspect suspect = _clueManager.selectedSuspect.GetComponent<Suspect>();
 
-		_ingameView.spMurderer.spriteName = suspect.name.ToString();
-		_ingameView.LblSName.text = "The " + suspect.name.ToString();
+		_ingameView.spMurderer.spriteName = suspect.name;
+		_ingameView.LblSName.text = "The " + suspect.name;
 
 		yield return new WaitForSeconds(0.1f);
 		TweenAlpha.Begin(_ingameView.JudgePopObject,0.2f,1);
@@ -865,7 +864,7 @@ public class InGameState : BasicGameState {
         _cluePopup = popText;
 		_cluePopup.GetComponent<PopupClue> ().SetClue ("The " + clueOwner + " " + clue);
 
-		_cluePopup.gameObject.SetActive (true);
+		_cluePopup.SetActive (true);
 			
         _clueManager.SaveCollectedClue(clueOwner, clue, popText);		
 		UpdateGatheredLeads();
@@ -877,7 +876,7 @@ public class InGameState : BasicGameState {
 		// indexing fails.
 		int rand = UnityEngine.Random.Range(0, topPopup.Count);
 
-		GameObject popup = topPopup[rand].gameObject;
+		GameObject popup = topPopup[rand];
 		topPopup.RemoveAt(rand);
 
         return popup;
@@ -887,7 +886,7 @@ public class InGameState : BasicGameState {
 		Debug.Log("GetTopClue");
 		int rand = UnityEngine.Random.Range(0, topPopup.Count);
 
-		GameObject popup = topPopup[rand].gameObject;
+		GameObject popup = topPopup[rand];
 		topPopup.RemoveAt(rand);
 
 		Debug.Log(topPopup.Count);
@@ -898,7 +897,7 @@ public class InGameState : BasicGameState {
 		Debug.Log("GetBottomClue");
 		int rand = UnityEngine.Random.Range(0, bottomPopup.Count);
 
-		GameObject popup = bottomPopup[rand].gameObject;
+		GameObject popup = bottomPopup[rand];
 		bottomPopup.RemoveAt(rand);
 
 		Debug.Log(bottomPopup.Count);
@@ -907,7 +906,7 @@ public class InGameState : BasicGameState {
 
 	void DisablePopups() {
 		for (int i = 0; i < _clueManager.allpopupGO.Count; i++) {
-			_clueManager.allpopupGO [i].gameObject.SetActive (false);
+			_clueManager.allpopupGO [i].SetActive (false);
 		}
 	}
 
@@ -968,7 +967,7 @@ public class InGameState : BasicGameState {
         }
     }
 
-	public void closethis(string resultString)
+	public void IgnoreAdResult(string resultString)
 	{
 	}
 

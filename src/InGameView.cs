@@ -96,10 +96,9 @@ public class InGameView : BasicView {
 	private const string BTN_SOLVE = "BottomAnchor/Panel/BtnSolve";
 
 	/// <summary>
-	/// Despite the name, this is the bottom panel, BottomAnchor/Panel. It is the parent of HOLDER,
-	/// BTN_SOLVE and OVERLAY_BOTTOM.
+	/// The bottom panel, the parent of HOLDER, BTN_SOLVE and OVERLAY_BOTTOM.
 	/// </summary>
-	private const string PANEL_ENDSCREEN = "BottomAnchor/Panel";
+	private const string PANEL_BOTTOM = "BottomAnchor/Panel";
 
 	private const string SP_MOVES = "CenterAnchor/EndScreen/StoryBG/Moves";
 
@@ -265,7 +264,7 @@ public class InGameView : BasicView {
 
 	private GameObject _spMoves;
 
-	private GameObject _col;
+	private GameObject _tapCollider;
 
 	private GameObject _spBest;
 
@@ -285,7 +284,7 @@ public class InGameView : BasicView {
 
 	private GameObject _btnRestart;
 
-	private GameObject _bottomAnchorEndScreen;
+	private GameObject _panelBottom;
 
 	/// <summary>
 	/// Builds the view from the GamePanel prefab through BasicView's Create.
@@ -841,10 +840,10 @@ public class InGameView : BasicView {
 
 	public GameObject TapCollider {
 		get {
-			if (_col == null) {
-				_col = GetChild(COL_TAP);
+			if (_tapCollider == null) {
+				_tapCollider = GetChild(COL_TAP);
 			}
-			return _col;
+			return _tapCollider;
 		}
 	}
 
@@ -929,16 +928,12 @@ public class InGameView : BasicView {
 		}
 	}
 
-	/// <summary>
-	/// Despite the field name, this returns the bottom panel at BottomAnchor/Panel and not an
-	/// end-screen object.
-	/// </summary>
 	public GameObject PanelBottom {
 		get {
-			if (_bottomAnchorEndScreen == null) {
-				_bottomAnchorEndScreen = GetChild(PANEL_ENDSCREEN);
+			if (_panelBottom == null) {
+				_panelBottom = GetChild(PANEL_BOTTOM);
 			}
-			return _bottomAnchorEndScreen;
+			return _panelBottom;
 		}
 	}
 

@@ -18,9 +18,9 @@ public class StageSelectState : BasicGameState
     private GameObject activeScrollPanel;
     private GameObject activeUIGrid;
     private static_audiomanager _audio;
-    private UIPanel active;
-    private int offset;
-    public int cachedOffset;
+    private UIPanel activePanel;
+    private int pageIndex;
+    public int cachedPageIndex;
     private int cachedIndex;
     private float cachedClip;
 
@@ -63,14 +63,14 @@ public class StageSelectState : BasicGameState
                 UpdateClearedStages();
                 if(_gManager.currentStage == 25 && !(_gManager.gameMode == GameMode.RANDOM))
                 {
-                    active.GetComponent<SpringPanel>().enabled = true;
+                    activePanel.GetComponent<SpringPanel>().enabled = true;
                     // Springs the panel one 640-unit page past the current clip offset, kept
                     // within five pages (0 to -3200). For example, a clipOffset.x of 1280 gives a
                     // target of -1920.
-                    float target = -(active.clipOffset.x + 640);
+                    float target = -(activePanel.clipOffset.x + 640);
                     target = Mathf.Clamp(target, -3200f, 0f);
-                    active.GetComponent<SpringPanel>().target = new Vector3(target, 0f, 0f);
-                    SocialGameManager.instance.ShowAds(closethis);
+                    activePanel.GetComponent<SpringPanel>().target = new Vector3(target, 0f, 0f);
+                    SocialGameManager.instance.ShowAds(IgnoreAdResult);
                 }
             }
                 
@@ -91,7 +91,7 @@ public class StageSelectState : BasicGameState
         isAnimating = false;
     }
 
-    void closethis (string status){
+    void IgnoreAdResult (string status){
 
     }
     public override void OnStart()
@@ -236,9 +236,9 @@ public class StageSelectState : BasicGameState
         _audio.PlayBtnSound();
         // Stage buttons are named "mode_stage", for example "0_12". A name without an underscore
         // or digits makes int.Parse or the index throw.
-        var temp = go.name.Split('_');
-        var mode = int.Parse(temp[0]);
-        int stage = int.Parse(temp[1]);
+        var nameParts = go.name.Split('_');
+        var mode = int.Parse(nameParts[0]);
+        int stage = int.Parse(nameParts[1]);
 
         // Stored zero-based, so button "0_1" becomes stage 0. The lock check below uses the
         // one-based number.
@@ -632,12 +632,12 @@ public class StageSelectState : BasicGameState
         for(int i = 0; i < _stageSelectView.ItemList.Count; i ++)
         {
             // The first child of each item carries the "mode_stage" name that is parsed below.
-            GameObject stageNum = _stageSelectView.ItemList[i].transform.GetChild(0).gameObject;
+            GameObject stageButton = _stageSelectView.ItemList[i].transform.GetChild(0).gameObject;
             StageItemController stageItemController =_stageSelectView.ItemList[i].GetComponent<StageItemController>();
 
-            var temp = stageNum.name.Split('_');
-            int mode = int.Parse(temp[0]);
-            int stage = int.Parse(temp[1]);
+            var nameParts = stageButton.name.Split('_');
+            int mode = int.Parse(nameParts[0]);
+            int stage = int.Parse(nameParts[1]);
 
             if(SavedDataManager.instance.GetClearStages(_gManager.gameMode, mode, stage)) 
             { 
@@ -661,26 +661,26 @@ public class StageSelectState : BasicGameState
             return;
         }
 
-        Transform stage = null;
+        Transform page = null;
         Transform itemChild = null;
         int count = 0;
-        // Uses the grid page under the current scroll offset, and remembers it in cachedOffset. An
-        // offset past this grid's pages falls back to the cached one.
-        if(offset >= activeUIGrid.transform.childCount)
+        // Uses the grid page under the current scroll offset, and remembers it in cachedPageIndex. A
+        // page index past this grid's pages falls back to the cached one.
+        if(pageIndex >= activeUIGrid.transform.childCount)
         {
-            stage = activeUIGrid.transform.GetChild(cachedOffset);
-            count = activeUIGrid.transform.GetChild(cachedOffset).childCount;
+            page = activeUIGrid.transform.GetChild(cachedPageIndex);
+            count = activeUIGrid.transform.GetChild(cachedPageIndex).childCount;
         }
         else
         {
-            stage = activeUIGrid.transform.GetChild(offset);
-            count = activeUIGrid.transform.GetChild(offset).childCount;
-            cachedOffset = offset;
+            page = activeUIGrid.transform.GetChild(pageIndex);
+            count = activeUIGrid.transform.GetChild(pageIndex).childCount;
+            cachedPageIndex = pageIndex;
         }
         _stageSelectView.ItemList.Clear();
         for(int i = 0; i < count; i ++)
         {
-            itemChild = stage.GetChild(i);
+            itemChild = page.GetChild(i);
 
             // Only children whose name contains "StageItem" are collected. Other children of the
             // page are left alone.
@@ -692,7 +692,7 @@ public class StageSelectState : BasicGameState
                 // nothing.
                 if(!isActive)
                 {
-                    itemChild.gameObject.transform.localScale = Vector3.zero;
+                    itemChild.localScale = Vector3.zero;
                     itemChild.gameObject.SetActive(false);
                 }
             }
@@ -841,7 +841,7 @@ public class StageSelectState : BasicGameState
         inStages = false;
 
         TweenMoveFromLeft(_stageSelectView.MenuPanel);
-        TweenMoveToRight(_stageSelectView.ScrollViewPanel.gameObject);
+        TweenMoveToRight(_stageSelectView.ScrollViewPanel);
         TweenMoveToRight(_stageSelectView.BackPanel);
         TweenMoveToRight(_stageSelectView.ImgEllipse);
     }
@@ -859,7 +859,7 @@ public class StageSelectState : BasicGameState
             _stageSelectView.ImgLogo.SetActive(false);
 
             TweenAlpha.Begin(_stageSelectView.ScrollViewPanel.transform.GetChild(0).gameObject, 0, 0);
-            TweenAlpha.Begin(_stageSelectView.ImgEllipse.gameObject, 0, 0);
+            TweenAlpha.Begin(_stageSelectView.ImgEllipse, 0, 0);
 
             _gManager.LoadTutorial();
 
@@ -870,7 +870,7 @@ public class StageSelectState : BasicGameState
 
         activeScrollPanel = _stageSelectView.ScrollViewPanel;
         _stageSelectView.RepositionEllipse(_stageSelectView.UIGrid.transform.childCount);
-        TweenMoveFromRight(_stageSelectView.ScrollViewPanel.gameObject);
+        TweenMoveFromRight(_stageSelectView.ScrollViewPanel);
         TweenMoveFromRight(_stageSelectView.ImgEllipse);
 
         // Turning the panel off and on again re-runs OnDisable and OnEnable on its components,
@@ -905,7 +905,7 @@ public class StageSelectState : BasicGameState
         }
     }
 
-    private IEnumerator LoadStagesButton(GameObject scrollMode, GameObject grid)
+    private IEnumerator LoadStagesButton(GameObject scrollPanel, GameObject grid)
     {
         yield return new WaitForSeconds(.1f); // if tapped too fast UI objects will overlap and the UI will be bugged.
         inStages = true;
@@ -914,18 +914,18 @@ public class StageSelectState : BasicGameState
         // panel fade in from transparent.
         TweenAlpha.Begin(_stageSelectView.ScrollViewPanel.transform.GetChild(0).gameObject, 0.3f ,0f);
 
-        TweenAlpha.Begin(scrollMode.transform.GetChild(0).gameObject, 0,0f);
-        scrollMode.SetActive(true);
-        activeScrollPanel = scrollMode;
+        TweenAlpha.Begin(scrollPanel.transform.GetChild(0).gameObject, 0,0f);
+        scrollPanel.SetActive(true);
+        activeScrollPanel = scrollPanel;
         _stageSelectView.RepositionEllipse(grid.transform.childCount);
-        TweenAlpha.Begin(scrollMode.transform.GetChild(0).gameObject, 0.3f, 1f);
+        TweenAlpha.Begin(scrollPanel.transform.GetChild(0).gameObject, 0.3f, 1f);
             
         TweenAlpha.Begin(_stageSelectView.BackPanel.transform.GetChild(0).gameObject, 0,0f);
         _stageSelectView.BackPanel.SetActive(true);
         TweenAlpha.Begin(_stageSelectView.BackPanel.transform.GetChild(0).gameObject, 0.3f, 1f);
 
-        scrollMode.SetActive(false);
-        scrollMode.SetActive(true);
+        scrollPanel.SetActive(false);
+        scrollPanel.SetActive(true);
 
         // Animate Stage Items
         StartCoroutine(AnimateStagesBtn());
@@ -1022,42 +1022,42 @@ public class StageSelectState : BasicGameState
             return;
         }
 
-        active = activeScrollPanel.transform.GetChild(0).GetComponent<UIPanel>();
+        activePanel = activeScrollPanel.transform.GetChild(0).GetComponent<UIPanel>();
 
-        if(active == null)
+        if(activePanel == null)
         {
             return;
         }
 
         // Pages are 640 units wide. The offset is clamped to the last dot's page so it can never
         // index past EllipseList.
-        float clipOffset = Mathf.Clamp(active.clipOffset.x, 0, (_stageSelectView.EllipseList.Count - 1) * 640);
+        float clipOffset = Mathf.Clamp(activePanel.clipOffset.x, 0, (_stageSelectView.EllipseList.Count - 1) * 640);
         // The page is rounded toward the direction of travel, so the dot moves as soon as a
         // boundary is crossed. At clipOffset 700, scrolling right gives ceil(1.09) = 2, and
         // scrolling left gives floor(1.09) = 1. When the offset is unchanged, the previous page is
         // kept.
-        if(cachedClip < active.clipOffset.x)
+        if(cachedClip < activePanel.clipOffset.x)
         {
-            offset = Mathf.CeilToInt(clipOffset / 640);
+            pageIndex = Mathf.CeilToInt(clipOffset / 640);
             // Clamped to 0..5, which is six pages.
-            offset = Mathf.Clamp(offset, 0, 5);
+            pageIndex = Mathf.Clamp(pageIndex, 0, 5);
 
-            cachedClip = active.clipOffset.x;
-            cachedIndex = offset;
+            cachedClip = activePanel.clipOffset.x;
+            cachedIndex = pageIndex;
         }
-        else if (cachedClip > active.clipOffset.x)
+        else if (cachedClip > activePanel.clipOffset.x)
         {
-            offset = Mathf.FloorToInt(clipOffset / 640);
-            offset = Mathf.Clamp(offset, 0, 5);
+            pageIndex = Mathf.FloorToInt(clipOffset / 640);
+            pageIndex = Mathf.Clamp(pageIndex, 0, 5);
 
-            cachedClip = active.clipOffset.x;
-            cachedIndex = offset;
+            cachedClip = activePanel.clipOffset.x;
+            cachedIndex = pageIndex;
         }
 
         ResetEllipseColor();
         // Every dot was dimmed to alpha 0.3 just above. Color.white carries alpha 1, so only this
         // dot ends up fully lit.
-        _stageSelectView.EllipseList[offset].GetComponent<UISprite>().color = Color.white;
+        _stageSelectView.EllipseList[pageIndex].GetComponent<UISprite>().color = Color.white;
     }
 
     private void ResetEllipseColor()
