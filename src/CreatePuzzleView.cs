@@ -169,7 +169,7 @@ public class CreatePuzzleView : BasicView {
 		GetChild(BOARD).GetComponent<GridMaker>().InitGridMaker(GridController.GridData);
 		GetChild (STAGE).SetActive (false);
 
-		GameObject stage = GetChild(STAGE).gameObject;
+		GameObject stage = GetChild(STAGE);
 		if (stage.GetComponent<UpdateUI>() == null)
 			stage.AddComponent<UpdateUI>();
 		UpdateUI updateUI = stage.GetComponent<UpdateUI>();

@@ -20,8 +20,7 @@ public class GameOverView : BasicView {
 	public UIEventListener.VoidDelegate onClickBack;
 
 	public static GameOverView Create(){
-		var view = Create<GameOverView>(GAME_OVER_PANEL);
-		return view;
+		return Create<GameOverView>(GAME_OVER_PANEL);
 	 }
 
 	private GameObject _lblTitle;

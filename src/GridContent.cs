@@ -52,18 +52,17 @@ public class GridContent : MonoBehaviour {
 	
 	void CreateLines()
 	{
-		// _grid is never assigned in the shown code, so this returns early unless something else
-		// sets it.
+		// _grid is never assigned, so this always returns here.
 		if(_grid == null)
 			return;
-		int dotCount = _grid.blockdotCount;
+		int blockDotCount = _grid.blockdotCount;
 		if(LineList.Count == 0)
 		{
-			for (int i = 0; i < dotCount; i++)
+			for (int i = 0; i < blockDotCount; i++)
 			{
 				if(gridContent == GridChild.BLOCK)
 				{
-					line = Instantiate(Resources.Load("Prefabs/Lines/Line" + dotCount)) as GameObject;
+					line = Instantiate(Resources.Load("Prefabs/Lines/Line" + blockDotCount)) as GameObject;
 				}
 				else if(gridContent == GridChild.PARTNER_OPP)
 				{
@@ -122,39 +121,39 @@ public class GridContent : MonoBehaviour {
 				GameObject child = this.transform.GetChild(i).gameObject;	
 				if(child.GetComponent<UILabel>()!= null)
 				{
-					UILabel lableCount = child.GetComponent<UILabel>();
+					UILabel countLabel = child.GetComponent<UILabel>();
 
 					// Looks up GameManager by name on each call; it needs an object named exactly
 					// "GameManager" in the scene.
-					lableCount.trueTypeFont = GameObject.Find("GameManager").GetComponent<GameManager>().dotFont;
-					lableCount.fontSize = 40;
+					countLabel.trueTypeFont = GameObject.Find("GameManager").GetComponent<GameManager>().dotFont;
+					countLabel.fontSize = 40;
 					
 					// For partner pieces the count label and its sprite swap: showCountOnly shows
 					// the number and hides the icon, otherwise the reverse.
 					if(gridContent == GridChild.PARTNER_OPP
 					   || gridContent == GridChild.PARTNER_SAME)
 					{
-						lableCount.alpha = 0;
+						countLabel.alpha = 0;
 						
 						if(showCountOnly)
 						{
-							lableCount.alpha = 1;
+							countLabel.alpha = 1;
 						}
 					}
 				}
 				
 				if(child.GetComponent<UISprite>()!= null)
 				{
-					UISprite spriteCount = child.GetComponent<UISprite>();
+					UISprite countSprite = child.GetComponent<UISprite>();
 					
 					if(gridContent == GridChild.PARTNER_OPP
 					   || gridContent == GridChild.PARTNER_SAME)
 					{
-						spriteCount.alpha = 1;
+						countSprite.alpha = 1;
 						
 						if(showCountOnly)
 						{
-							spriteCount.alpha = 0;
+							countSprite.alpha = 0;
 						}
 					}
 				}

@@ -205,7 +205,7 @@ public class MyPuzzleInGameView : BasicView
         // Stage stays hidden from here until AnimateGrid(true) activates it, so the pins first
         // appear during the animation.
         GetChild(STAGE).SetActive(false); //0728, 퍼즐 애니메이션때문에 추가함
-        GameObject obj = GetChild(STAGE).gameObject;
+        GameObject obj = GetChild(STAGE);
         // Stage keeps the one UpdateUI it was given for an earlier puzzle.
         if (obj.GetComponent<UpdateUI>() == null)
             obj.AddComponent<UpdateUI>();

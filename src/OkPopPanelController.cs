@@ -103,7 +103,7 @@ public class OKPopPanelController : MonoBehaviour {
 		stageType = CsvManager.instance.GetTitle (mode, modeType);
 		Debug.Log ("stagetype:"+stageType);
 		// The text states 25 stages; it is fixed here, not read from data.
-		lblDesc.text = "Awesome!\n\n You finished all 25 stages in \n\n" + stageType + string.Empty;
+		lblDesc.text = "Awesome!\n\n You finished all 25 stages in \n\n" + stageType;
 
 	}
 

@@ -57,8 +57,8 @@ public class PopupClue : MonoBehaviour {
 		StartCoroutine ("Unpin");
 	}
 
-	public void SetClue (string clue){
-		clueText = clue;
+	public void SetClue (string text){
+		clueText = text;
 	}
 
 	/// <summary>

@@ -129,9 +129,9 @@ public class PuzzelItemPanelController : MonoBehaviour
 
         iTween.PunchScale(contents, iTween.Hash("amount", new Vector3(0.3f, 0.3f, 0.3f), "time", 1f, "islocal", true, "delay", 0.05f));
 
-        Vector3 checker = contents.transform.position;
-        checker.y = gridPosition.y - 0.2f;
-        contents.transform.position = checker;
+        Vector3 contentsPosition = contents.transform.position;
+        contentsPosition.y = gridPosition.y - 0.2f;
+        contents.transform.position = contentsPosition;
 
         Vector3 arrowpos = arrow.transform.position;
         arrowpos.x = gridPosition.x;
@@ -141,28 +141,28 @@ public class PuzzelItemPanelController : MonoBehaviour
         btnClose.transform.localPosition = originalCloseButtonPosition;
         buttonContainer.transform.localPosition = originalItemsPosition;
 
-        Vector3 checkBg = popupBG.transform.localPosition;
-        Vector3 checkClose = btnClose.transform.localPosition;
-        Vector3 checkItem = buttonContainer.transform.localPosition;
+        Vector3 bgPosition = popupBG.transform.localPosition;
+        Vector3 closePosition = btnClose.transform.localPosition;
+        Vector3 itemsPosition = buttonContainer.transform.localPosition;
 
         // Near either screen edge the panel body moves inward while the arrow stays over the cell:
         // 70 units right on the left side, 80 units left on the right side.
         if (arrow.transform.localPosition.x < -200)
         {
-            checkBg.x += 70;
-            checkClose.x += 70;
-            checkItem.x += 70;
+            bgPosition.x += 70;
+            closePosition.x += 70;
+            itemsPosition.x += 70;
         }
         else if (arrow.transform.localPosition.x > 200)
         {
-            checkBg.x -= 80;
-            checkClose.x -= 80;
-            checkItem.x -= 80;
+            bgPosition.x -= 80;
+            closePosition.x -= 80;
+            itemsPosition.x -= 80;
         }
 
-        popupBG.transform.localPosition = checkBg;
-        btnClose.transform.localPosition = checkClose;
-        buttonContainer.transform.localPosition = checkItem;
+        popupBG.transform.localPosition = bgPosition;
+        btnClose.transform.localPosition = closePosition;
+        buttonContainer.transform.localPosition = itemsPosition;
     }
 
     /// <summary>

@@ -107,7 +107,6 @@ public class PuzzleDragDropItem : UIDragDropItem {
 		grid.transform.name = "Grid_" + grid.childName.ToString();
 
 		Debug.Log(grid.childName.ToString());
-		StageMaker board_stner = board.GetComponent<StageMaker>();
 
 		UpdateUI();
 		grid.RemoveInteraction();

@@ -59,11 +59,11 @@ public class PuzzleGridController : MonoBehaviour {
     private void CreateStages(int numberOfPuzzles) {
         stageCounter = 0;
         // Rows round up: 12 puzzles give 3 rows.
-        if (numberOfPuzzles % 5 == 0) {
-            rowCount = numberOfPuzzles/5;
+        if (numberOfPuzzles % columnCount == 0) {
+            rowCount = numberOfPuzzles/columnCount;
         }
         else {
-            rowCount = (numberOfPuzzles/5)+1;
+            rowCount = (numberOfPuzzles/columnCount)+1;
         }
 		// Centres the five columns: x starts at -200 and ends at 200.
 		float x = -(100 * (columnCount - 1)) / 2;        

@@ -122,7 +122,7 @@ public class PuzzlePreviewView : BasicView
 		// The stage is inactive while UpdateUI updates the dots and grid, and is re-enabled
 		// afterwards.
 		GetChild(STAGE).SetActive(false);
-		GameObject stage = GetChild(STAGE).gameObject;
+		GameObject stage = GetChild(STAGE);
 		if (stage.GetComponent<UpdateUI>() == null)
 			stage.AddComponent<UpdateUI>();
 		UpdateUI uStage = stage.GetComponent<UpdateUI>();

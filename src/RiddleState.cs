@@ -61,7 +61,7 @@ public class RiddleState : BasicGameState
 		Debug.Log(_riddleView.LblInput.text);
 		// In each stage child, child 0 is the riddle label and child 1 is the answer label.
 		string answer = _riddleView.RiddleStage.transform.GetChild(GameManager.instance.riddleStage).transform.GetChild(1).GetComponent<UILabel>().text;
-		Debug.Log(_riddleView.RiddleStage.transform.GetChild(GameManager.instance.riddleStage).transform.GetChild(1).GetComponent<UILabel>().text);
+		Debug.Log(answer);
 		if(_riddleView.LblInput.text.Equals(answer))
 		{
 			StartCoroutine(AnimatePopUp(answer));		

@@ -22,7 +22,7 @@ public class StageGridController : MonoBehaviour {
 	public void CreateStages (int stageModeIndex, int modeType, int numberOfStages = 25, int startingCount = 0) {
 		
 		if(modeType == 0) {
-			modeLabel.text = AddMysteryTitle(stageModeIndex + 1);
+			modeLabel.text = GetMysteryTitle(stageModeIndex + 1);
 		}
 		else if(modeType == 1) {
 			modeLabel.text = CsvManager.instance.GetTitle(modeType, stageModeIndex);
@@ -117,10 +117,10 @@ public class StageGridController : MonoBehaviour {
 	/// <summary>
 	/// Pages 1 to 6 have a city title; any other page gets an empty string.
 	/// </summary>
-	string AddMysteryTitle (int stage) {
+	string GetMysteryTitle (int page) {
 		string mysteryTitle = string.Empty;
 
-		switch (stage) {
+		switch (page) {
 
 		case 1:
 			mysteryTitle = "London Cases";

@@ -89,12 +89,12 @@ public class StageItemController : MonoBehaviour {
 	/// <summary>
 	/// There are sprites named 1 to 25; for higher stage numbers one of them is picked at random.
 	/// </summary>
-	public void InitializeSprite (int modeNumber) {
-		if(modeNumber > 25)
+	public void InitializeSprite (int stageNumber) {
+		if(stageNumber > 25)
 		{
-			modeNumber = Random.Range(1, 26);
+			stageNumber = Random.Range(1, 26);
 		}
 		
-		buttonSprite.spriteName = modeNumber.ToString();
+		buttonSprite.spriteName = stageNumber.ToString();
 	}
 }

@@ -8,7 +8,7 @@ using EventObject = Com.EpixCode.Util.Events.EpixEvents.EventObject;
 public class YourPuzzleState : BasicGameState
 {
     private YourPuzzleView _myView;
-    private int offset;
+    private int pageIndex;
     private int cachedIndex;
     private float cachedClip;
 
@@ -192,23 +192,23 @@ public class YourPuzzleState : BasicGameState
         {
             // Scrolling forward rounds up, so the next dot lights as soon as its page starts to
             // show: clipPos 700 gives 2.
-            offset = Mathf.CeilToInt (clipPos / 640f);
+            pageIndex = Mathf.CeilToInt (clipPos / 640f);
             cachedClip = _myView.HorizontalScroll.clipOffset.x;
-            cachedIndex = offset;
+            cachedIndex = pageIndex;
         }
         else if (cachedClip > _myView.HorizontalScroll.clipOffset.x)
         {
             // Scrolling back rounds down, so the earlier dot lights as soon as its page starts to
             // show: clipPos 700 gives 1.
-            offset = Mathf.FloorToInt (clipPos / 640f);
+            pageIndex = Mathf.FloorToInt (clipPos / 640f);
             cachedClip = _myView.HorizontalScroll.clipOffset.x;
-            cachedIndex = offset;
+            cachedIndex = pageIndex;
         }        
         
         // All dots are dimmed before the current one is lit, so only one dot looks active.
         ResetEllipseColor ();
 
-        _myView.EllipseList [offset].color = Color.white;
+        _myView.EllipseList [pageIndex].color = Color.white;
     }
 
     private void ResetEllipseColor ()
