@@ -170,9 +170,7 @@ public class CreatePuzzleView : BasicView {
 		GetChild (STAGE).SetActive (false);
 
 		GameObject stage = GetChild(STAGE);
-		if (stage.GetComponent<UpdateUI>() == null)
-			stage.AddComponent<UpdateUI>();
-		UpdateUI updateUI = stage.GetComponent<UpdateUI>();
+		UpdateUI updateUI = NGUITools.AddMissingComponent<UpdateUI>(stage);
 		updateUI.UpdateDotUI();
 		updateUI.UpdateGrid();
 

@@ -207,9 +207,7 @@ public class MyPuzzleInGameView : BasicView
         GetChild(STAGE).SetActive(false); //0728, 퍼즐 애니메이션때문에 추가함
         GameObject obj = GetChild(STAGE);
         // Stage keeps the one UpdateUI it was given for an earlier puzzle.
-        if (obj.GetComponent<UpdateUI>() == null)
-            obj.AddComponent<UpdateUI>();
-        UpdateUI updateUI = obj.GetComponent<UpdateUI>();
+        UpdateUI updateUI = NGUITools.AddMissingComponent<UpdateUI>(obj);
         updateUI.UpdateDotUI();
         updateUI.UpdateGrid();
     }

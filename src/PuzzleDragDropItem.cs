@@ -131,10 +131,8 @@ public class PuzzleDragDropItem : UIDragDropItem {
             Debug.Log("called blocking");
         }
        
-        // A new UpdateUI component is added on every call, and GetComponent returns the first one
-        // on the object.
-        this.gameObject.AddComponent<UpdateUI>();
-        newUIUpdate = this.GetComponent<UpdateUI>();
+        // The item keeps the one UpdateUI it was given on an earlier call.
+        newUIUpdate = NGUITools.AddMissingComponent<UpdateUI>(this.gameObject);
         newUIUpdate.UpdateDotUI();
         newUIUpdate.UpdateGrid();
         _grid.gameObject.SetActive(true);

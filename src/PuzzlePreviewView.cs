@@ -123,9 +123,7 @@ public class PuzzlePreviewView : BasicView
 		// afterwards.
 		GetChild(STAGE).SetActive(false);
 		GameObject stage = GetChild(STAGE);
-		if (stage.GetComponent<UpdateUI>() == null)
-			stage.AddComponent<UpdateUI>();
-		UpdateUI uStage = stage.GetComponent<UpdateUI>();
+		UpdateUI uStage = NGUITools.AddMissingComponent<UpdateUI>(stage);
 		uStage.UpdateDotUI();
 		uStage.UpdateGrid();
 		GetChild(STAGE).SetActive(true);

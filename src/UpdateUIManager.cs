@@ -14,9 +14,7 @@ public class UpdateUIManager : MonoBehaviour {
 			for (int i = 0; i < stagesToUpdate.Count; i++) {
 				GameObject stageToUpdate = stagesToUpdate [i];
 				// A stage keeps the one UpdateUI it was given on an earlier call.
-				if (stageToUpdate.GetComponent<UpdateUI>() == null)
-					stageToUpdate.AddComponent<UpdateUI>();
-				UpdateUI updateUI = stageToUpdate.GetComponent<UpdateUI> ();
+				UpdateUI updateUI = NGUITools.AddMissingComponent<UpdateUI> (stageToUpdate);
 				updateUI.UpdateDotUI ();
 				updateUI.UpdateGrid ();
 			stageToUpdate.transform.parent=this.transform;

@@ -1,4 +1,4 @@
-// Stand-in for NGUI (NGUITools): the two helpers the game calls. Not the real library.
+// Stand-in for NGUI (NGUITools): the helpers the game calls. Not the real library.
 using UnityEngine;
 
 public static class NGUITools
@@ -16,6 +16,14 @@ public static class NGUITools
 			t.localScale = Vector3.one;
 		}
 		return go;
+	}
+
+	// The object's T, added first when it has none.
+	public static T AddMissingComponent<T>(GameObject go) where T : Component
+	{
+		T comp = go.GetComponent<T>();
+		if (comp == null) comp = go.AddComponent<T>();
+		return comp;
 	}
 
 	// A GameObject leaves its parent at once (so child counts drop now) and is destroyed at the end of the frame.
